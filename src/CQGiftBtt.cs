@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class CQGiftBtt : MonoBehaviour,IPointerClickHandler {
+	
+	public SoundData sound;
+
+	public CQGiftPanel gifgPanel;
+	
+	public GameObject costLabel;
+	public GameObject bougthLabel;
+	
+	public void OnPointerClick(PointerEventData eventData){
+		if(GameManager.archive.otherData.signData.cqGift == false){
+			GlobalSoundManager.instance.PlaySound (sound);
+
+			gifgPanel.Show();
+		}
+	}
+	
+	void Update(){
+		if(GameManager.archive.otherData.signData.cqGift== false){
+			costLabel.SetActive(true);
+			bougthLabel.SetActive(false);
+		}else{
+			costLabel.SetActive(false);
+			bougthLabel.SetActive(true);
+		}
+	}
+}

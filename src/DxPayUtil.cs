@@ -1,0 +1,26 @@
+using UnityEngine;
+using System;
+using Syrivel.iap;
+
+public class DxPayUtil
+{
+	public static void Init()
+	{
+		DxPayStore.instance.InitApp ();
+	}
+	
+	public static void Buy(string price, Action<bool> OnFinishBuy) 
+	{
+		DxPayStore.instance.BuyWithNet (price,OnFinishBuy);
+	}
+
+	public static void Exit(Action<bool> OnFinishExit)
+	{
+		DxPayStore.instance.Exit (OnFinishExit);
+	}
+
+	public static void ShowMoreGame()
+	{
+		DxPayStore.instance.ShowMoreGame ();
+	}
+}

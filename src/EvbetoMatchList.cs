@@ -1,0 +1,11 @@
+using System;
+using System.Collections.Generic;
+using Pathfinding.Serialization.JsonFx;
+
+/// <summary>
+/// Wrapper for a list of match results, as serialized.
+/// </summary>
+[Serializable]
+public class EvbetoMatchList {
+    public List<EvbetoMatchResult> list;
+}

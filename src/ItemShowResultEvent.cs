@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ItemShowResultEvent : MonoBehaviour {
+
+    public void FinishHideAni()
+    {
+        MainUIMysticShopResultItemPanel.instance.FinishHideAni();
+    }
+}

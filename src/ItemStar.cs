@@ -1,0 +1,18 @@
+using UnityEngine;
+using Pathfinding.Serialization.JsonFx;
+
+public class ItemStar : MonoBehaviour {
+
+	public SpriteRenderer glow;
+	public Animator ani;
+	public string aniParam ="shine";
+
+	public void SetColor(Color color){
+		glow.color = color;
+	}
+
+	public void Shine(){
+		ani.SetTrigger(aniParam);
+	}
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to SimpleBullet.
+/// </summary>
+public class MagicBullet : SimpleBullet {
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+public class MainUIPetShowBtt : MonoBehaviour, IPointerClickHandler {
+	public MainUIPetCard petCard;
+	public void OnPointerClick(PointerEventData eventData){
+		petCard.RandPlayAni();
+	}
+}

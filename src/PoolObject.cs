@@ -1,0 +1,6 @@
+using System;
+using UnityEngine;
+
+public class PoolObject : MonoBehaviour{
+    public Action<PoolObject> OnRemoveEventProxy;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to BaseFusionRule.
+/// </summary>
+public class PosyAndGemRule : BaseFusionRule
+{
+}
