@@ -1,11 +1,5 @@
-using Syrivel.CharactorState;
-using Pathfinding;
-using Syrivel.CharactorHurt;
-using Syrivel.CharactorAttack;
-using Syrivel.Unite;
 using UnityEngine;
 using Syrivel.plugins;
-using Syrivel.EquipHandler;
 
 /**
  * SuperSkill的抽象实现

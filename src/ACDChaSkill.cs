@@ -1,12 +1,7 @@
 using System;
 
-using Syrivel.Unite;
 using UnityEngine;
-using Syrivel.CharactorHurt;
-using Syrivel.CharactorState;
-using Pathfinding;
 using Syrivel.plugins;
-using Syrivel.EquipHandler;
 
 /// <summary>
 /// Cooldown skill whose stats come from the level data array, indexed level-1; level 0 means not

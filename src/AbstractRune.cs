@@ -1,8 +1,4 @@
-using Syrivel.Unite;
 using UnityEngine;
-using Syrivel.CharactorHurt;
-using Pathfinding;
-using Syrivel.Buff;
 using Syrivel.plugins;
 
 /// <summary>

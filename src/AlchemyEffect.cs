@@ -20,7 +20,7 @@ public class AlchemyEffect : AEffect {
     /// </summary>
     private void OnAfterAttack(HurtData hd) {
         if (BattleNetGameManager.instance == null) {//练功模式下才能获取
-            if (!hd.miss && hd.from != null && hd.from.camp == CampType.Player && !hd.from.iSMirroring && hd.skill == null && hd.effect == null &&hd.fromType== AttackFromType.Normal ) {
+            if (!hd.miss && hd.from != null && hd.from.camp == CampType.Alliance && !hd.from.iSMirroring && hd.skill == null && hd.effect == null &&hd.fromType== HurtFromType.NormalAttack ) {
                 // A diamond roll blocks the gold roll, so the chance of gold is (1 - diamond%) *
                 // gold%.
                 if (Random.Range(0f, 100f) < diamondPercent) {

@@ -91,7 +91,7 @@ public class AllHeroList : MonoBehaviour {
 						// countPerCol. Example: H mode with countPerRow 2 puts count 3 at row 1,
 						// column 1, which gives (offset.x + frontMagin.x, -offset.y -
 						// frontMagin.y).
-						if(alignType == AlignType.H) {
+						if(alignType == AlignType.VERTICAL) {
 							rowCount = count / countPerRow;
 							colCount = count % countPerRow;
 							initPos = new Vector2(colCount * offset.x + frontMagin.x, -rowCount * offset.y - frontMagin.y);
@@ -127,7 +127,7 @@ public class AllHeroList : MonoBehaviour {
 					
 					RectTransform brt = btt.GetComponent<RectTransform>();
 					Vector2 initPos = Vector2.zero;
-					if(alignType == AlignType.H) {
+					if(alignType == AlignType.VERTICAL) {
 						rowCount = count / countPerRow;
 						colCount = count % countPerRow;
 						initPos = new Vector2(colCount * offset.x + frontMagin.x, -rowCount * offset.y - frontMagin.y);
@@ -165,7 +165,7 @@ public class AllHeroList : MonoBehaviour {
 				
 				RectTransform brt = btt.GetComponent<RectTransform>();
 				Vector2 initPos = Vector2.zero;
-				if(alignType == AlignType.H) {
+				if(alignType == AlignType.VERTICAL) {
 					rowCount = count / countPerRow;
 					colCount = count % countPerRow;
 					initPos = new Vector2(colCount * offset.x + frontMagin.x, -rowCount * offset.y - frontMagin.y);
@@ -188,7 +188,7 @@ public class AllHeroList : MonoBehaviour {
 		}
 
 		Vector2 sizeDelta = Vector2.zero;
-		if(alignType == AlignType.H) {
+		if(alignType == AlignType.VERTICAL) {
 			int hCount = 0;
 			// Sizes the content to the number of rows (or columns in V mode). With needH 5 and
 			// countPerRow 2, integer division gives 2, plus 1 makes 3 rows, so the height is 3 *

@@ -69,7 +69,7 @@ public class AndroidIapStore : MonoBehaviour {
 			UILoading.instance.Show(true);
 		}
 
-		GameManager.SaveGame (WWWNetwork.alias,true);
+		GameManager.SaveGame (WWWNetwork.alias,true,null);
 
 		if (PayConfigUtil.config.enablePay)
 		{

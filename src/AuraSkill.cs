@@ -1,10 +1,4 @@
-using Syrivel.CharactorHurt;
-using Syrivel.CharactorState;
 using UnityEngine;
-using Pathfinding;
-using Syrivel.CharactorAttack;
-using Syrivel.CharactorAction;
-using Syrivel.Unite;
 
 /// <summary>
 /// Passive skill that attaches one ring effect to its owner.

@@ -1,8 +1,4 @@
 using UnityEngine;
-using Syrivel.CharactorAction;
-using Syrivel.CharactorHurt;
-using Syrivel.CharactorState;
-using Syrivel.Skill.data;
 
 /// <summary>
 /// Ring that follows its owner; it shows only while the owner is alive and the skill level is above

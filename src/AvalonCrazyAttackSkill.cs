@@ -79,7 +79,7 @@ public class AvalonCrazyAttackSkill : ACDChaSkill
     private void OnAfterAttack(HurtData hd)
     {
         // Only common attacks splash, so splash hits cannot trigger further splash.
-        if (_isActive && hd.fromType == HurtData.FromType.Common)
+        if (_isActive && hd.fromType == HurtFromType.NormalAttack)
         {
             List<string> targetIds = new List<string>();
             for (int i = 0; i < GameScriptManager.instance.allChasList.Count; i++)

@@ -20,7 +20,7 @@ public class AvalonShieldCount : MonoBehaviour
 
     void OnSkillActive(MagicShieldSkill skill)
     {
-        if (GameVedioManager.instance.mode != GameVedioMode.rePlay && skill.cha != null && skill.cha.charactorName == avalonName && skill.cha.camp == CharactorCamp.player && GameManager.archive != null)
+        if (GameVedioManager.instance.mode != GameVedioMode.rePlay && skill.cha != null && skill.cha.charactorName == avalonName && skill.cha.camp == CampType.Alliance && GameManager.archive != null)
         {
             GameManager.archive.cj.avalonShieldCount ++;
         }

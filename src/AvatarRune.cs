@@ -1,9 +1,5 @@
-using Syrivel.Unite;
 using UnityEngine;
-using Syrivel.CharactorHurt;
-using Syrivel.Buff;
 using System.Collections.Generic;
-using Syrivel.CharactorState;
 using Syrivel.plugins;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
 
-using Syrivel.CharactorState;
 
 /// <summary>
 /// Shared by level data entries; the field holds the character level needed for that skill level.

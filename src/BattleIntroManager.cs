@@ -84,7 +84,7 @@ public class BattleIntroManager : MonoBehaviour {
     public List<GameObject> uiObjects;
     bool OptUI()
     {
-        return UITools.IsPointOverGameObjects(uiObjects);
+        return UITools.IsPointOverGameObjects(uiObjects, false);
     }
 	
 	// Update is called once per frame
@@ -92,7 +92,7 @@ public class BattleIntroManager : MonoBehaviour {
     {
 		// Clicks over the listed UI objects are ignored so pressing a button neither moves the
 		// hero nor casts a skill.
-		if( Input.GetMouseButtonDown(0) && !UITools.IsPointOverGameObjects(uiObjects) ){
+		if( Input.GetMouseButtonDown(0) && !UITools.IsPointOverGameObjects(uiObjects, false) ){
 	
 			// After the boss dies a click is first tried as an item pickup; only a click that
 			// picks nothing falls through to hero control and skill casting.

@@ -44,7 +44,7 @@ public class BattleResultData
     /// </summary>
     public void OnGetHurt(BaseCharactor cha, int point)
     {
-        if (cha.camp == Camp.Alliance)
+        if (cha.camp == CampType.Alliance)
         {
             this.allianceBattleData.OnGetHurt(GetChaName(cha),point);
         }
@@ -56,7 +56,7 @@ public class BattleResultData
 
     public void OnOutHurt(BaseCharactor cha, int point)
     {
-        if (cha.camp == Camp.Alliance)
+        if (cha.camp == CampType.Alliance)
         {
             this.allianceBattleData.OnOutHurt(GetChaName(cha), point);
         }
@@ -68,7 +68,7 @@ public class BattleResultData
 
     public void OnGetCure(BaseCharactor cha, int point)
     {
-        if (cha.camp == Camp.Alliance)
+        if (cha.camp == CampType.Alliance)
         {
             this.allianceBattleData.OnGetCure(GetChaName(cha), point);
         }
@@ -80,7 +80,7 @@ public class BattleResultData
 
     public void OnOutCure(BaseCharactor cha, int point)
     {
-        if (cha.camp == Camp.Alliance)
+        if (cha.camp == CampType.Alliance)
         {
             this.allianceBattleData.OnOutCure(GetChaName(cha), point);
         }

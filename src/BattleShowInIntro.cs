@@ -1,5 +1,4 @@
 using UnityEngine;
-using Syrivel.Lives;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System.Collections.Generic;

@@ -149,7 +149,7 @@ public class BullJumpSkill : ACDChaSkill
         ad.fadeoutEffectPre = birthEffectPre;
 
         // Pigs of non-A camps join the current wave list, likely so the wave counts them.
-        if (cha.camp != CampType.A && FBattleManager.instance != null)
+        if (cha.camp != CampType.Alliance && FBattleManager.instance != null)
         {
             FBattleManager.instance.waveManager.currentMapWave.allChas.Add(pig);
         }
@@ -178,7 +178,7 @@ public class BullJumpSkill : ACDChaSkill
             ring.transform.SetParent(cha.transform);
 
             Vector3 rPos = sturnRingOffSet;
-            if (cha.faceDirection == Direction.Left)
+            if (cha.faceDirection == DirectionType.Left)
             {
                 rPos.x = -rPos.x;
             }

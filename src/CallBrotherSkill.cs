@@ -110,7 +110,7 @@ public class CallBrotherSkill : ACDChaSkill
 
         this._brothers.Add(bro);
         // Summons of camps other than A are added to the current wave.
-        if (this.cha.camp != CampType.A && FBattleManager.instance != null)
+        if (this.cha.camp != CampType.Alliance && FBattleManager.instance != null)
         {
             FBattleManager.instance.waveManager.currentMapWave.allChas.Add(bro);
         }

@@ -38,7 +38,7 @@ public class CallChaEffect : AEffect
 
     private void OnAfterAttack(HurtData hd)
     {
-        if (FBattleManager.instance != null && !hd.miss && hd.fromType == HurtFromType.Skill && Random.Range(0f, 100f) < this.chancePercent)
+        if (FBattleManager.instance != null && !hd.miss && hd.fromType == HurtFromType.ChaSkill && Random.Range(0f, 100f) < this.chancePercent)
         {
             AddWaveData wd = null;
             float temp = 0f;

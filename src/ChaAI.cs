@@ -386,7 +386,7 @@ public class ChaAI : MonoBehaviour {
 						// Runs before any targeting so currentNode, and the node's record of its
 						// occupants, is up to date.
 						UpdateCurrentNode();
-						if(cha.attackType == AttackType.NearRange)
+						if(cha.attackType == AttackType.Melee)
 						{
 							UpdateStatus();
 							if(enable && !cha.isPlayingSkill)

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Pathfinding.Serialization.JsonFx;
 
 /// <summary>
 /// Drop table that always yields between minDropCount and maxDropcount items, picked by weight

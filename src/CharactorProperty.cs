@@ -1086,7 +1086,7 @@ public class CharactorProperty : MonoBehaviour {
     {
         // Life steal applies only when this character is the attacker and the hit is a normal
         // attack that landed.
-        if(hd.miss == false && hd.fromType == HurtFromObjectType.Normal && hd.from == charactor)
+        if(hd.miss == false && hd.fromType == HurtFromType.NormalAttack && hd.from == charactor)
         {
             int vampiricHP = 0;
             //攻击者
@@ -1104,7 +1104,7 @@ public class CharactorProperty : MonoBehaviour {
             if(vampiricHP > 0)
             {
                 this.AddHp(vampiricHP);
-                if(charactor.faceDirection == FaceDirection.Right)
+                if(charactor.faceDirection == DirectionType.Right)
                 {
                     EFXManager.instance.ShowVampiric(charactor, true);
                 }

@@ -1,7 +1,7 @@
 using Syrivel.plugins;
 using UnityEngine;
 
-public class CharactorUtil
+public static class CharactorUtil
 {
     public static void Hurt(HurtData hd)
     {
@@ -343,7 +343,7 @@ public class CharactorUtil
     /// <summary>
     /// 角色是否没有死亡等可操作状态
     /// </summary>
-    public static bool IsValid(BaseCharactor charactor)
+    public static bool IsValid(this BaseCharactor charactor)
     {
         if (charactor == null || charactor.dead || !charactor.enableCharactor || !charactor.gameObject.activeInHierarchy)
         {

@@ -35,7 +35,7 @@ public class CommentPanel : MonoBehaviour {
     {
         //去评论
         GameManager.archive.otherData.hasCommented = true;
-        if (GameInitConfigUtil.config.language == Language.CN)
+        if (GameInitConfigUtil.config.language == LanguageType.中文简体)
         {
             Application.OpenURL(GameInitConfigUtil.config.appleCNUrl);
         }

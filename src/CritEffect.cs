@@ -20,7 +20,7 @@ public class CritEffect : AEffect
 
     private void OnBeginAttack(HurtData hd)
     {
-        if(!hd.miss && hd.from != null && hd.from.camp == Camp.Player && hd.fromType == HurtFromType.Skill && Random.Range(0f,100f) < chancePercent)
+        if(!hd.miss && hd.from != null && hd.from.camp == CampType.Alliance && hd.fromType == HurtFromType.ChaSkill && Random.Range(0f,100f) < chancePercent)
         {
             // The crit ignores the damage already in hd: attackPower plus a random swing, clamped
             // to at least 1, then scaled; 100 attack at 200 percent gives 200.

@@ -18,7 +18,7 @@ public class CrowAvatarCount : MonoBehaviour
 
     void OnSkillActive(AvatarSkill skill)
     {
-        if (GameVedioManager.instance.mode != GameVedioMode.rePlay && skill.cha != null && skill.cha.charactorName == heroName && skill.cha.camp == CharactorCamp.player && GameManager.archive != null)
+        if (GameVedioManager.instance.mode != GameVedioMode.rePlay && skill.cha != null && skill.cha.charactorName == heroName && skill.cha.camp == CampType.Alliance && GameManager.archive != null)
         {
             // The counter rises twice per activation, so each activation adds 2.
             GameManager.archive.cj.crowAvatarCount ++;

@@ -31,7 +31,7 @@ public class CrowRealAttackSkill : ABaseSkill
     {
         // Level 0 means unlearned; level N reads levelDatas[N-1]. Only non-missed attack-animation
         // hits qualify, so the skill's own ChaSkill hit never triggers itself again.
-        if (level > 0 && hd.to != null && hd.fromType == HurtFromType.AttackAni && !hd.miss)
+        if (level > 0 && hd.to != null && hd.fromType == HurtFromType.NormalAttack && !hd.miss)
         {
             // Random.Range(0,100) with ints yields 0..99, so chance 25 fires on 25 of 100 rolls, 0
             // never fires and 100 always fires.

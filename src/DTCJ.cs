@@ -59,7 +59,7 @@ public class DTCJ : CJItem
     {
         // Only damage of type Normal from player heroes that are not mirrors fails the run. Damage
         // before OnBegin is ignored.
-        if (_begin && _result && hd.from != null && hd.from.camp == CharactorCamp.player && hd.from.hero && !hd.from.iSMirroring && hd.fromType == HurtFromType.Normal)
+        if (_begin && _result && hd.from != null && hd.from.camp == CampType.Alliance && hd.from.hero && !hd.from.iSMirroring && hd.fromType == HurtFromType.NormalAttack)
         {
             _result = false;
         }

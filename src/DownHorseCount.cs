@@ -17,7 +17,7 @@ public class DownHorseCount : MonoBehaviour
 
     void OnSkillActive(DownHorseSkill skill)
     {
-        if (GameVedioManager.instance.mode != GameVedioMode.rePlay && skill.cha != null && skill.cha.charactorName == heroName && skill.cha.camp == CharactorCamp.player && GameManager.archive != null)
+        if (GameVedioManager.instance.mode != GameVedioMode.rePlay && skill.cha != null && skill.cha.charactorName == heroName && skill.cha.camp == CampType.Alliance && GameManager.archive != null)
         {
             GameManager.archive.cj.eoghanDownHorseCount ++;
         }

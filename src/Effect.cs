@@ -152,7 +152,7 @@ public class Effect : AEffect
 			case TriggerType.None:
 				break;
 			case TriggerType.NormalAttack:
-				if(hurtData.fromType==HurtFromType.NormalAtk && hurtData.from==this.charactor)
+				if(hurtData.fromType==HurtFromType.NormalAttack && hurtData.from==this.charactor)
 				{
 					trigger = true;
 				}
@@ -164,13 +164,13 @@ public class Effect : AEffect
 				}
 				break;
 			case TriggerType.CritAttack:
-				if(hurtData.crit && hurtData.fromType==HurtFromType.NormalAtk && hurtData.from==this.charactor)
+				if(hurtData.crit && hurtData.fromType==HurtFromType.NormalAttack && hurtData.from==this.charactor)
 				{
 					trigger = true;
 				}
 				break;
 			case TriggerType.GetNormallAttack:
-				if(hurtData.fromType==HurtFromType.NormalAtk && hurtData.to==this.charactor)
+				if(hurtData.fromType==HurtFromType.NormalAttack && hurtData.to==this.charactor)
 				{
 					trigger = true;
 				}

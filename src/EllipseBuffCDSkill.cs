@@ -102,7 +102,7 @@ public class EllipseBuffCDSkill : ACDChaSkill
             GameObject ring = Instantiate(elipseRingEffectPre) as GameObject;
             // The offset is authored for a right-facing caster; facing left mirrors its X.
             Vector3 rPos = ringOffset;
-            if (cha.faceDirection == Direction.Left)
+            if (cha.faceDirection == DirectionType.Left)
             {
                 rPos.x = -rPos.x;
             }

@@ -21,7 +21,7 @@ public class FireItemEffect : AEffect
 
     private void OnAfterAttack(HurtData hd)
     {
-        if(!hd.miss && hd.fromType == HurtFromType.Skill && Random.Range(0f,100f) < chancePercent)
+        if(!hd.miss && hd.fromType == HurtFromType.ChaSkill && Random.Range(0f,100f) < chancePercent)
         {
             NormalEffect effect = GameObject.Instantiate(fireEffectPre);
             // The effect position follows the prefab's posType; any other type falls back to the

@@ -125,7 +125,7 @@ public class FleeAI : GameVedioBehaviour {
 
     private void OnGetHurt(HurtData hd)
     {
-        if (hd.from!=null&&hd.from.attackType==AttackType.Physics)
+        if (hd.from!=null&&hd.from.attackType==AttackType.Melee)
         {
             if (_lastGetHurtTime+releasTime<Time.time)
             {

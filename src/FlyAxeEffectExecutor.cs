@@ -17,7 +17,7 @@ public class FlyAxeEffectExecutor : AbstractEffectExecutor {
     public override void Execute(EffectExecuteData eData) {
         // The axe target is one unit in front of the caster.
         Vector2 dis = new Vector2(1f,0f);
-        if(cha.faceDirection == FaceDirection.Left) {
+        if(cha.faceDirection == DirectionType.Left) {
             dis.x = -1f;
         }
 

@@ -35,7 +35,7 @@ public class FootPrintManager : MonoBehaviour {
             if (node != null)
             {
                 FootPrint print = null;
-                if (node.type == Syrivel.plugins.NodeType.Normal)
+                if (node.type == Syrivel.plugins.NodeType.None)
                 {
                     print = normalFoot.GetFootPrint();
                 }

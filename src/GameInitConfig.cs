@@ -1,5 +1,4 @@
 using UnityEngine;
-using JsonFx.Json;
 
 //所有与游戏初始相关的配置
 public class GameInitConfig : MonoBehaviour {

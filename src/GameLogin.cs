@@ -1,6 +1,4 @@
 using Syrivel.Utils;
-using Assets.Script.Util;
-using Assets.Scripts.Model;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -253,7 +251,7 @@ public class GameLogin : MonoBehaviour
             tempArchive.Init();
             localShareArchive = new ShareArchiveEntity();
             localSubArchive = new SubArchiveEntity();
-            ArchiveUtil.ChangeOldToNew(tempArchive, out localShareArchive, out localSubArchive);
+            ArchiveUtil.ChangeOldToNew(tempArchive, ref localShareArchive, ref localSubArchive);
         }
 
         GameManager.standalone = true;
@@ -334,7 +332,7 @@ public class GameLogin : MonoBehaviour
             tempArchive.Init();
             localShareArchive = new ShareArchiveEntity();
             localSubArchive = new SubArchiveEntity();
-            ArchiveUtil.ChangeOldToNew(tempArchive, out localShareArchive, out localSubArchive);
+            ArchiveUtil.ChangeOldToNew(tempArchive, ref localShareArchive, ref localSubArchive);
         }
 
         yield return new WaitForEndOfFrame();
@@ -560,7 +558,7 @@ public class GameLogin : MonoBehaviour
             tempArchive.Init();
             localShareArchive = new ShareArchiveEntity();
             localSubArchive = new SubArchiveEntity();
-            ArchiveUtil.ChangeOldToNew(tempArchive, out localShareArchive, out localSubArchive);
+            ArchiveUtil.ChangeOldToNew(tempArchive, ref localShareArchive, ref localSubArchive);
         } 
 
         yield return new WaitForEndOfFrame();
@@ -743,7 +741,7 @@ public class GameLogin : MonoBehaviour
                             GameArchiveEntity archive = GameArchiveEntity.Create(wp.dataString);
                             serverSubArchive = new SubArchiveEntity();
                             serverShareArchive = new ShareArchiveEntity();
-                            ArchiveUtil.ChangeOldToNew(archive, out serverShareArchive, out serverSubArchive);
+                            ArchiveUtil.ChangeOldToNew(archive, ref serverShareArchive, ref serverSubArchive);
                         }
                     }
                     catch (Exception e)
@@ -1004,7 +1002,7 @@ public class GameLogin : MonoBehaviour
         GameArchiveEntity tempArchive = GlobalInitArchiveManager.instance.initArchive.CreateArchive();
         localShareArchive = new ShareArchiveEntity();
         localSubArchive = new SubArchiveEntity();
-        ArchiveUtil.ChangeOldToNew(tempArchive, out localShareArchive, out localSubArchive);
+        ArchiveUtil.ChangeOldToNew(tempArchive, ref localShareArchive, ref localSubArchive);
     }
 
     public void EnterMainScene(bool saveGame)
@@ -1028,7 +1026,7 @@ public class GameLogin : MonoBehaviour
         // and localShareArchive must both be set before this point.
         GameManager.archive = new GameArchiveEntity();
         localSubArchive.InitByShareArchive(localShareArchive);
-        ArchiveUtil.ChangeNewToOld(localShareArchive, localSubArchive, out GameManager.archive);
+        ArchiveUtil.ChangeNewToOld(localShareArchive, localSubArchive, ref GameManager.archive);
         GameManager.archive.Init();
         // Server info and uploads are skipped for standalone play, which has no server session.
         if (!GameManager.standalone)
@@ -1107,7 +1105,7 @@ public class GameLogin : MonoBehaviour
     {
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            if (GameInitConfigUtil.config.language == SystemLanguage.Afrikaans)
+            if (GameInitConfigUtil.config.language == LanguageType.中文简体)
             {
                 Application.OpenURL(GameInitConfigUtil.config.appleCNUrl);
             }

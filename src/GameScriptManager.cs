@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Syrivel.Element;
 /**
  *
  *  @brief  脚本管理器

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using Syrivel.Element;
 using Syrivel.Utils;
 /**
  * 录相类,可以保存命令录每一步

@@ -79,7 +79,7 @@ public class GaussBulletSkill : ABaseSkill
 
     private void OnAfterAttack(HurtData hd)
     {
-        if (hd.fromType == HurtFromType.AttackAni)
+        if (hd.fromType == HurtFromType.NormalAttack)
         {
             // Bullet type is recognised from the hit's message matching the prefab's bullet name.
             if (hd.msg == iceBullet.bulletName)

@@ -209,7 +209,7 @@ public class GaussFlashSkill : ACDChaSkill
         temp2.transform.position = target.middlePoint.position;
         // Little and Middle use sizes 0 and 1; any other body type uses size 2, so smallFlashSizes
         // needs at least three entries.
-        if (target.bodyType == BodyTyp.Little)
+        if (target.bodyType == BodyTyp.Small)
         {
             temp2.transform.localScale = smallFlashSizes[0];
         }

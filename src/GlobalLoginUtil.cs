@@ -1,8 +1,6 @@
 using UnityEngine;
 using Syrivel.Utils;
 using System;
-using JsonFx.Json;
-using JsonFx.Serialization;
 
 public class GlobalLoginUtil : MonoBehaviour
 {

@@ -1,11 +1,6 @@
 using UnityEngine;
-using Syrivel.Character.Controller;
-using UI.Frames;
 using System.Collections.Generic;
-using JsonFx.Json;
 using Syrivel;
-using HandyPlugin;
-using Syrivel.Character.Equipment;
 
 public class GlobalUtil
 {

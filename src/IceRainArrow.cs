@@ -62,7 +62,7 @@ public class IceRainArrow : MonoBehaviour {
 		from = new Vector3(offset.x + Random.Range(- offsetWave.x,offsetWave.x),offset.y + Random.Range(- offsetWave.y,offsetWave.y), 0);
 		
 		// The offset is mirrored on x so the arrow can come from the right.
-		if(fromDirection == DirectionType.right_left){
+		if(fromDirection == DirectionType.Left){
 			from.x *= -1;
 		}
 		

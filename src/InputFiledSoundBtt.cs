@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using TalmeTix.AudioManagement;
 
 /// <summary>
 /// Plays a click sound when an input field is clicked, or a refusal sound when it is disabled.

@@ -30,7 +30,7 @@ public class KaitoMulAttackSkill : ABaseSkill
 
     private void OnAfterAttack(HurtData hd)
     {
-        if (hd.fromType == DamageSkillType.normalAttack && level > 0)
+        if (hd.fromType == HurtFromType.NormalAttack && level > 0)
         {
             // Normal attacks carrying a skill or effect do not proc, so chained hits do not
             // retrigger this.

@@ -234,7 +234,7 @@ public class KnightNPCBehavior : NPCBehaviour {
             int index = UnityEngine.Random.Range(0, FBattleManager.instance.heroBirthPostions.Length);
             runToPos = FBattleManager.instance.heroBirthPostions[index].position;
         } else if (BattleNetGameManager.instance != null) {
-            if (cha.camp == CampType.Challenger) {
+            if (cha.camp == CampType.Alliance) {
                  int index = UnityEngine.Random.Range(0, BattleNetGameManager.instance.challengerBirthPoints.Length);
                  runToPos = BattleNetGameManager.instance.challengerBirthPoints[index].position;
              } else {

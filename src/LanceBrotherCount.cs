@@ -22,7 +22,7 @@ public class LanceBrotherCount : MonoBehaviour
     private void OnActive(CallSkullSoldierSkill skill, int count)
     {
         // skill.cha is not null-checked here, unlike the other counters.
-        if (GameVedioManager.instance.mode != GameVedioMode.rePlay && GameManager.archive != null && skill.cha.charactorName == heroName && skill.cha.camp == CharactorCamp.player)
+        if (GameVedioManager.instance.mode != GameVedioMode.rePlay && GameManager.archive != null && skill.cha.charactorName == heroName && skill.cha.camp == CampType.Alliance)
         {
             GameManager.archive.cj.lanceBrotherCount += count;
         }

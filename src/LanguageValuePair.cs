@@ -1,5 +1,4 @@
 using System;
-using Pathfinding.Serialization.JsonFx;
 
 /// <summary>
 /// A string for one language; it has no parameterless constructor.

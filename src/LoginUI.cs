@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using JsonFx.Json;
 
 /// <summary>
 /// Hosts the login-flow screens; each Show or Set method first hides everything, so exactly one

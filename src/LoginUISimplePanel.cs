@@ -64,7 +64,7 @@ public class LoginUISimplePanel : MonoBehaviour {
                 string serverAlias = string.Empty;
                 // Here only Chinese picks cn aliases, unlike the input panel where only English
                 // picks en ones.
-                if(GameInitConfigUtil.config.language == LanguageType.Chinese) {
+                if(GameInitConfigUtil.config.language == LanguageType.中文简体) {
                     serverAlias = userEntity.server.cnAlias;
                 }else {
                     serverAlias = userEntity.server.enAlias;
@@ -76,7 +76,7 @@ public class LoginUISimplePanel : MonoBehaviour {
             LoginUserEntity guest = LoginTools.GetGuestInfo();
             if(guest != null) {
                 string serverAlias = string.Empty;
-                if(GameInitConfigUtil.config.language == LanguageType.Chinese) {
+                if(GameInitConfigUtil.config.language == LanguageType.中文简体) {
                     serverAlias = guest.server.cnAlias;
                 } else {
                     serverAlias = guest.server.enAlias;

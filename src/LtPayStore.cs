@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using Syrivel.Utils;
-using Syrivel.iap;
 
 public class LtPayStore : MonoBehaviour 
 {

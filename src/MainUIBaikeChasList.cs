@@ -56,7 +56,7 @@ public class MainUIBaikeChasList : MonoBehaviour {
             // Horizontal fills rows of countPerRow left to right; otherwise columns of countPerCol
             // are filled top to bottom. With countPerRow 2, index 3 sits at row 1, column 1:
             // (offset.x + frontMagin.x, -offset.y - frontMagin.y).
-            if (alignType == AlignType.Horizontal)
+            if (alignType == AlignType.VERTICAL)
             {
                 rowIndex = heroCount / countPerRow;
                 colIndex = heroCount % countPerRow;
@@ -75,7 +75,7 @@ public class MainUIBaikeChasList : MonoBehaviour {
         }
         // Horizontal changes only the height and vertical only the width, each adding endSpace.
         // For example, 4 monsters at 2 per row give height 2 * offset.y + endSpace.
-        if (alignType == AlignType.Horizontal)
+        if (alignType == AlignType.VERTICAL)
         {
             int colCount = 0;
             if ((actualCount % countPerRow) == 0)

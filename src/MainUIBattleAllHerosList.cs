@@ -133,7 +133,7 @@ public class MainUIBattleAllHerosList : MonoBehaviour
 
 		Vector2 sizeDelta = Vector2.zero;
 		
-		if (alignType == AlignType.Row) 
+		if (alignType == AlignType.VERTICAL) 
 		{
 			int row = 0;
 
@@ -186,7 +186,7 @@ public class MainUIBattleAllHerosList : MonoBehaviour
 		RectTransform rt = newBtt.GetComponent<RectTransform> ();
 		Vector2 anchoredPosition = Vector2.zero;
 
-		if (alignType == AlignType.Row) 
+		if (alignType == AlignType.VERTICAL) 
 		{
 			// In row order, the index fills across first. With 2 per row, index 5 lands at row 2,
 			// column 1.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Spine;
 
 /// <summary>
 /// Portrait button in the all-heroes list. An empty slot plays the refusal sound, an unlocked hero

@@ -123,7 +123,7 @@ public class MainUIBattleIconsList : MainUIWorkPanel
 			Vector2 anchoredPosition = Vector2.zero;
 			int row, col;
 
-			if (alignType == AlignType.Row) 
+			if (alignType == AlignType.VERTICAL) 
 			{
 				row = i / countPerRow;
 				col = i % countPerRow;
@@ -144,7 +144,7 @@ public class MainUIBattleIconsList : MainUIWorkPanel
 
 		Vector2 sizeDelta = Vector2.zero;
 		
-		if (alignType == AlignType.Row) 
+		if (alignType == AlignType.VERTICAL) 
 		{
 			int row = 0;
 

@@ -5,8 +5,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Syrivel.Utils;
 using UnityEngine.UI;
-using WWP;
-using Spine;
 
 /// <summary>
 /// Shows another player's profile and battle lineup. Clicking one of the three hero buttons fills

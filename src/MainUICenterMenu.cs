@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using JsonFx.Json;
 using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameDataEditor;
 using UnityEngine.UI;
 
 /// <summary>

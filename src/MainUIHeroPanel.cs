@@ -231,7 +231,7 @@ public class MainUIHeroPanel : MainUIWorkPanel
                 {
                     if (itemBG.chaAttackType != currentHeroInstance.attackType)
                     {
-                        if (itemBG.chaAttackType == AttackType.Meele)
+                        if (itemBG.chaAttackType == AttackType.Melee)
                         {
                             FrameTip.instance.ShowMsg(LanguageUtil.GetUIValue(meelItemTipKey));
                         }

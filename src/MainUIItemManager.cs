@@ -1,5 +1,4 @@
 using UnityEngine;
-using TalmeTix.AudioManagement;
 
 /// <summary>
 /// The main scene's item manager. Panel 1 shows the worn or single item and panel 2 the carried

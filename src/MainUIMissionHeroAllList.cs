@@ -97,7 +97,7 @@ public class MainUIMissionHeroAllList : MonoBehaviour
         }
 
         Vector2 newSize = Vector2.zero;
-        if (alignType == AlignType.Horizontal)
+        if (alignType == AlignType.VERTICAL)
         {
             int rowCount = 0;
             // Row count rounds up; integer division already truncates, so the +1 covers a partial
@@ -152,7 +152,7 @@ public class MainUIMissionHeroAllList : MonoBehaviour
         RectTransform rt = newBtt.GetComponent<RectTransform>();
 
         Vector2 attr = Vector2.zero;
-        if (alignType == AlignType.Horizontal)
+        if (alignType == AlignType.VERTICAL)
         {
             row = index / countPerRow;
             col = index % countPerRow;

@@ -149,7 +149,7 @@ public class MainUIMissionMapInfoPanel : MainUIWorkPanel
                     costItemRoot.SetActive(false);
                     costGold.text = "- " + FBManager.GetOpenFBMoney(mapTipEntity.levelName, mapTipEntity.fbOpenMul);
                 }
-                else if (mapTipEntity.type == MapType.Normal)
+                else if (mapTipEntity.type == MapType.LevelMap)
                 {
                     costGoldAndTiliRoot.SetActive(true);
                     costGoldRoot.SetActive(false);

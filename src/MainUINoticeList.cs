@@ -59,7 +59,7 @@ public class MainUINoticeList : MonoBehaviour {
                 {
                     
                     bool flag1 = true;
-                    if(GameInitConfigUtil.config.language==Language.CN){
+                    if(GameInitConfigUtil.config.language==LanguageType.中文简体){
                         if(notices[i].contentCN == null || notices[i].contentCN.Trim() ==string.Empty){
                             flag1=false;
                         }
@@ -89,7 +89,7 @@ public class MainUINoticeList : MonoBehaviour {
         if( alwaysNoticeEntity==null){
               flag =true;
         }else{
-            if(GameInitConfigUtil.config.language==Language.CN){
+            if(GameInitConfigUtil.config.language==LanguageType.中文简体){
                 if(alwaysNoticeEntity.contentCN == null || alwaysNoticeEntity.contentCN.Trim() == string.Empty){
                     flag= true;
                 }
@@ -102,7 +102,7 @@ public class MainUINoticeList : MonoBehaviour {
         //最后显示的默认通知
         if(flag){
             alwaysNoticeEntity = new NoticeEntity();
-            if (GameInitConfigUtil.config.language == Language.CN)
+            if (GameInitConfigUtil.config.language == LanguageType.中文简体)
             {
                 alwaysNoticeEntity.contentCN = LanguageUtil.GetUIValue(defaultNoticeTipKey);
             }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SmartLocalization;
 using UnityEngine.UI;
 
 public class MainUINoticeRecord : MonoBehaviour
@@ -21,7 +20,7 @@ public class MainUINoticeRecord : MonoBehaviour
         {
             timeLabel.text = LanguageUtil.GetUIValue(timeLabelKeyTip) + GlobalUtil.FormateDateTime(notice.createTime);
         }
-        if (GameInitConfigUtil.config.language == Language.CN)
+        if (GameInitConfigUtil.config.language == LanguageType.中文简体)
         {
             content.text = notice.contentCN;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using System.Collections;
-using JsonFx.Json;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 using System.Security.Cryptography;

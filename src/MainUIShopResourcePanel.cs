@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using Syrivel.Utils;
-using Syrivel.Utils.JSON;
-using Syrivel.Logic.Action;
 
 public class MainUIShopResourcePanel : MainUILeftWorkPanel {
 	public GameObject resourceRot;

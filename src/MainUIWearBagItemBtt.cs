@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using TalmeTix.AudioManagement;
 
 /// <summary>
 /// The wear button on the hero panel; the sound is picked from the current item and the result of

@@ -71,7 +71,7 @@ public class MapDropManager : MonoBehaviour
             }
             else
             {
-                if (GameManager.gameMode == GameMode.Offcial)
+                if (GameManager.gameMode == GameMode.SingleBattle)
                 {
                     if (GameVedioManager.instance == null || (GameVedioManager.instance != null && GameVedioManager.instance.mode != GameVedioMode.rePlay))
                     {
@@ -135,7 +135,7 @@ public class MapDropManager : MonoBehaviour
         List<int> itemIndexes = new List<int>();
         for (int i = 0; i < charactor.itemDrops.Count; i++)//配置中有几种可掉落的库Box库
         {
-            ItemDrop drop = charactor.itemDrops[i];
+            CharactorItemDrop drop = charactor.itemDrops[i];
             if (drop.maxCount > 0 && drop.itemBag != null)//如果Box库里关联物品不为空且可掉落数大于0
             {
                 // Random.Range with ints excludes the upper bound, so maxCount + 1 gives a count

@@ -1,5 +1,4 @@
 using System;
-using Pathfinding.Serialization.JsonFx;
 
 /// <summary>
 /// Progress on one map. Both constructors mark it as new until it is entered.

@@ -758,7 +758,7 @@ public class MapWaveManager : MonoBehaviour
     /// </summary>
     private void ListenEnemies()
     {
-        if (FBattleManager.instance.battleResult == EBattleResult.None)
+        if (FBattleManager.instance.battleResult == FBattleResultType.Default)
         {
             if (addWaveDataList.Count > 0)
             {

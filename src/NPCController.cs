@@ -291,7 +291,7 @@ public class NPCController : GameVedioBehaviour
     /// </summary>
     private void OnAttackAnimationFinish(BaseCharactor cha)
     {
-        if (cha.attackType == NormalAttackType.Melee)
+        if (cha.attackType == AttackType.Melee)
         {
             if (CharactorUtil.IsValid(cha.currentTarget))
             {

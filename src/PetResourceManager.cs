@@ -1,4 +1,3 @@
-using Syrivel.Element;
 using Syrivel.Utils;
 using System.Collections.Generic;
 using UnityEngine;

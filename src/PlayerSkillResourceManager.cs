@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using Syrivel.Element;
-using Syrivel.Combat;
 using Syrivel.Utils;
 public class PlayerSkillResourceManager : MonoBehaviour
 {

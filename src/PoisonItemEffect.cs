@@ -22,7 +22,7 @@ public class PoisonItemEffect : AEffect
 
     private void OnAfterAttack(HurtData hd)
     {
-        if(!hd.miss && hd.fromType == HurtFromType.Skill && Random.Range(0f,100f) < this.chancePercent)
+        if(!hd.miss && hd.fromType == HurtFromType.ChaSkill && Random.Range(0f,100f) < this.chancePercent)
         {
             AddBuff(hd.to);
         }

@@ -3,6 +3,6 @@ using UnityEngine;
 /// <summary>
 /// Adds nothing to BaseFusionRule.
 /// </summary>
-public class PosyAndGemRule : BaseFusionRule
+public abstract class PosyAndGemRule : BaseFusionRule
 {
 }

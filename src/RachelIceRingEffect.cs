@@ -24,7 +24,7 @@ public class RachelIceRingEffect : AEffect
     private void OnAfterAttack(HurtData hd)
     {
         // No miss check here, so a missed skill hit can still spawn a ring.
-        if(hd.fromType == HurtFromType.Skill && Random.Range(0f,100f) < this.chancePercent)
+        if(hd.fromType == HurtFromType.ChaSkill && Random.Range(0f,100f) < this.chancePercent)
         {
             IceRingEffect ring = GameObject.Instantiate<IceRingEffect>(ringPre);
             ring.transform.position = hd.to.transform.position;

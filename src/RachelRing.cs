@@ -50,7 +50,7 @@ public class RachelRing : ABaseSkill
         {
             if(hurtData.to == cha)
             {
-                if(hurtData.fromType == DamageSkillType.normalAttack)
+                if(hurtData.fromType == HurtFromType.NormalAttack)
                 {
                     if(Random.Range(0f, 100f) < levelDatas[level - 1].chance)
                     {

@@ -19,7 +19,7 @@ public class RachelTransCount : MonoBehaviour
 
     private void OnTrans(TransSkill transSkill)
     {
-        if (GameVedioManager.instance.mode != GameVedioMode.rePlay && transSkill.cha != null && transSkill.cha.charactorName == rachelName && transSkill.cha.camp == CharactorCamp.player && GameManager.archive != null)
+        if (GameVedioManager.instance.mode != GameVedioMode.rePlay && transSkill.cha != null && transSkill.cha.charactorName == rachelName && transSkill.cha.camp == CampType.Alliance && GameManager.archive != null)
         {
             GameManager.archive.cj.rachelTransCount ++;
             Debug.Log("传送:" + GameManager.archive.cj.rachelTransCount);

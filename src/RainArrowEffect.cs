@@ -1,5 +1,4 @@
 using Syrivel.plugins;
-using JsonFx.Json;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,4 @@
-using Syrivel.Unite;
 using UnityEngine;
-using Syrivel.CharactorHurt;
-using Syrivel.CharactorState;
 using Syrivel.plugins;
 using System.Collections.Generic;
 

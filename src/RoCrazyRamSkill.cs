@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Syrivel.plugins;
-using Core.script.Ani;
 using UnityEngine;
 
 /// <summary>

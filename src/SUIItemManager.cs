@@ -1,5 +1,4 @@
 using UnityEngine;
-using TalmeTix.AudioManagement;
 
 /// <summary>
 /// A one-card item manager; only reels can be used from it.

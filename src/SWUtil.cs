@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Syrivel.iap;
 
 public class SWUtil : MonoBehaviour 
 {

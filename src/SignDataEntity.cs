@@ -26,5 +26,8 @@ public class SignDataEntity
     /// </summary>
     public int[] signs = new int [7];
     public int[] sevenDayStatus = new int [7];
+    public int[] monthSigns = new int [30];
+    public int[] mRewards = new int [5];
+    public string mBeginTime;
     public List<string> dropList = new List<string>();
 }

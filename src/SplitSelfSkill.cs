@@ -179,7 +179,7 @@ public class SplitSelfSkill : ABaseSkill
             if (FBattleManager.instance != null)
             {
                 // Only non-friendly copies go into the current wave's list of characters.
-                if (charactor.camp != CampType.Friend)
+                if (charactor.camp != CampType.Alliance)
                 {
                     FBattleManager.instance.waveManager.currentMapWave.allChas.Add(charactor);
                 }

@@ -34,7 +34,7 @@ public class SputterEffect : AEffect {
         // AttackType.None applies the effect to every attack type.
         if(cha.attackType == attackType || attackType == AttackType.None)
         {
-            if (hd.from == cha && hd.fromType == HurtFromType.HeroNormalAttack)
+            if (hd.from == cha && hd.fromType == HurtFromType.NormalAttack)
             {
                 List<string> chaIDs = new List<string>();
                 //识别在范围内的敌人

@@ -14,7 +14,7 @@ public class SureHitEffect : AEffect
 
     private void OnBeginAttackEvent(HurtData hd)
     {
-        if(hd.fromType == HurtFromType.HeroNormalAttack)
+        if(hd.fromType == HurtFromType.NormalAttack)
         {
             hd.sureHit = true;
         }

@@ -82,7 +82,7 @@ public class U7dayPanel1 : U7DayBasePanel
     {
         for (int i = 0;i<GameManager.archive.bag.items.Count;i++)
         {
-            BaseItem item = GameManager.archive.bag.items[i];
+            ItemEntity item = GameManager.archive.bag.items[i];
             // Bag items must be equipment; items worn by heroes are counted without that check.
             if (item != null && item.itemPre.IsEquipment && item.GetRarity() == RarityType.Legend)
             {
@@ -94,7 +94,7 @@ public class U7dayPanel1 : U7DayBasePanel
             HeroEntity hero = GameManager.archive.heros[i];
             for (int k = 0; k < hero.items.Count;k++ )
             {
-                BaseItem item = hero.items[k];
+                ItemEntity item = hero.items[k];
                 if (item != null && item.GetRarity() == RarityType.Legend)
                 {
                     return true;

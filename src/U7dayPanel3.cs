@@ -82,7 +82,7 @@ public class U7dayPanel3 : U7DayBasePanel
         int index = 0;
         for (int i = 0; i < GameManager.archive.bag.items.Count; i++)
         {
-            BaseItem item = GameManager.archive.bag.items[i];
+            ItemEntity item = GameManager.archive.bag.items[i];
             // Only bag items are checked for being equipment; hero items are assumed to be gear.
             if (item != null && item.itemPre.IsEquipment 
                 && item.starCount == 5 && item.GetRarity() == RarityType.Legend)
@@ -98,7 +98,7 @@ public class U7dayPanel3 : U7DayBasePanel
             HeroEntity hero = GameManager.archive.heros[i];
             for (int k = 0; k < hero.items.Count; k++)
             {
-                BaseItem item = hero.items[k];
+                ItemEntity item = hero.items[k];
                 if (item != null && item.starCount == 5  
                     && item.GetRarity() == RarityType.Legend)
                 {

@@ -82,7 +82,7 @@ public class U7dayPanel5 : U7DayBasePanel
         int index = 0;
         for (int i = 0; i < GameManager.archive.bag.items.Count; i++)
         {
-            BaseItem item = GameManager.archive.bag.items[i];
+            ItemEntity item = GameManager.archive.bag.items[i];
             if (item != null && item.itemPre.IsEquipment
                 && item.starCount == 5 && item.GetRarity() == RarityType.Legend)
             {
@@ -97,7 +97,7 @@ public class U7dayPanel5 : U7DayBasePanel
             HeroEntity hero = GameManager.archive.heros[i];
             for (int k = 0; k < hero.items.Count; k++)
             {
-                BaseItem item = hero.items[k];
+                ItemEntity item = hero.items[k];
                 if (item != null && item.starCount == 5
                     && item.GetRarity() == RarityType.Legend)
                 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using TalmeTix.AudioManagement;
 using UnityEngine.SceneManagement;
 
 /// <summary>

@@ -873,7 +873,7 @@ public class UIItemInfoPanel : MonoBehaviour
 			BaseItem item = ItemResourceManager.GetItem(_item.itemName);
 			// Normal, Fine and Great items that are not suit items are sold at once. Anything
 			// rarer, or any suit item, needs confirmation through OnSureSell.
-			if ((_item.GetRarity() == RarityType.Normal || _item.GetRarity() == RarityType.Fine || _item.GetRarity() == RarityType.Great) && !item.isSuit)
+			if ((_item.GetRarity() == RarityType.Common || _item.GetRarity() == RarityType.Fine || _item.GetRarity() == RarityType.Great) && !item.isSuit)
 			{
 				GlobalSoundManager.instance.PlaySound(sellSound);
 				GameManager.archive.AddGold(_item.cost);

@@ -478,7 +478,7 @@ public class UIItempTip : MonoBehaviour {
 	public void Sell() {
 		if(_item != null) {
 			BaseItem configItem = ItemResourceManager.GetItem(_item.itemName) ;
-			if(_item.GetRarity() == RarityType.Normal || _item.GetRarity() == RarityType.Fine || _item.GetRarity() == RarityType.Great) {
+			if(_item.GetRarity() == RarityType.Common || _item.GetRarity() == RarityType.Fine || _item.GetRarity() == RarityType.Great) {
 				if(!configItem.isSuit) {
 					GlobalSoundManager.instance.PlaySound(sellSound);
 					GameManager.archive.AddGold(_item.cost) ;

@@ -18,7 +18,7 @@ public class YangHaoNarrowCount : MonoBehaviour
 
     void OnSkillActive(NarrowSkill skill)
     {
-        if (GameVedioManager.instance.mode != GameVedioMode.rePlay && skill.cha != null && skill.cha.charactorName == yanghaoName && skill.cha.camp == CharactorCamp.player && GameManager.archive != null)
+        if (GameVedioManager.instance.mode != GameVedioMode.rePlay && skill.cha != null && skill.cha.charactorName == yanghaoName && skill.cha.camp == CampType.Alliance && GameManager.archive != null)
         {
             GameManager.archive.cj.yanghaoNarrowCount++;
         }

@@ -1,0 +1,5 @@
+public enum AlignType
+{
+    VERTICAL,
+    HORIZONTAL
+}

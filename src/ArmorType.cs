@@ -1,0 +1,5 @@
+public enum ArmorType
+{
+    ClothArmor,
+    PlateArmor
+}

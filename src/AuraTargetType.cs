@@ -1,0 +1,5 @@
+public enum AuraTargetType
+{
+    Friend,
+    AllEnemies
+}

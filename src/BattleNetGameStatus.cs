@@ -1,0 +1,9 @@
+public enum BattleNetGameStatus
+{
+    Ready,
+    Running,
+    Pause,
+    Win,
+    Fail,
+    Draw
+}

@@ -1,0 +1,9 @@
+public enum BodyTyp
+{
+    Small,
+    Middle,
+    Big,
+    BigFat,
+    Quadruped,
+    Reptile
+}

@@ -1,0 +1,6 @@
+public enum CameraShakeType
+{
+    Small,
+    Middle,
+    Strong
+}

@@ -1,0 +1,6 @@
+public enum ChaResourceType
+{
+    Friend,
+    Hero,
+    Enemy
+}

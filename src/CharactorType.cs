@@ -1,0 +1,6 @@
+public enum CharactorType
+{
+    Strength,
+    Agility,
+    Intelligence
+}

@@ -1,0 +1,12 @@
+public enum CosPlayActionType
+{
+    Attack,
+    Speak,
+    Move,
+    FaceTo,
+    Idle,
+    Die,
+    Relive,
+    Skill,
+    Custom
+}

@@ -1,0 +1,6 @@
+public enum DirectionType
+{
+    None,
+    Left,
+    Right
+}

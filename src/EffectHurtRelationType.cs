@@ -1,0 +1,22 @@
+public enum EffectHurtRelationType
+{
+    Direct,
+    SelfStrength,
+    SelfAgility,
+    SelfIntelligence,
+    SelfArmor,
+    SelfAttackPower,
+    TargetStrength,
+    TargetAgility,
+    TargetIntelligence,
+    TargetArmor,
+    TargetAttackPower,
+    TargetMaxHP,
+    TargetCurrentHP,
+    SelfMaxHP,
+    SelfCurrentHP,
+    StrengthGreaterValue,
+    AgilityGreaterValue,
+    IntelligenceGreaterValue,
+    HurtPoint
+}

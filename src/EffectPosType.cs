@@ -1,0 +1,6 @@
+public enum EffectPosType
+{
+    Bottom,
+    Middle,
+    Top
+}

@@ -1,0 +1,6 @@
+public enum FBattleHeroReadyType
+{
+    BeforeCosPlay,
+    AfterCosPlay,
+    Custom
+}

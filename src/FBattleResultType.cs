@@ -1,0 +1,6 @@
+public enum FBattleResultType
+{
+    Default,
+    Win,
+    Fail
+}

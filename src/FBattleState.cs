@@ -1,0 +1,10 @@
+public enum FBattleState
+{
+    Ready,
+    Running,
+    OptBag,
+    Pause,
+    Win,
+    Failed,
+    ShowResult
+}

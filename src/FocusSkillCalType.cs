@@ -1,0 +1,7 @@
+public enum FocusSkillCalType
+{
+    EnemyInversely,
+    FriendInversely,
+    Enemylinear,
+    Friendlinear
+}

@@ -1,0 +1,6 @@
+public enum FrameTipIcon
+{
+    Happy,
+    Sad,
+    Embarrassed
+}

@@ -1,0 +1,6 @@
+public enum GameVedioMode
+{
+    none,
+    record,
+    rePlay
+}

@@ -1,0 +1,8 @@
+public enum HurtFromType
+{
+    NormalAttack,
+    ChaSkill,
+    Effect,
+    PlayerSkill,
+    Buff
+}

@@ -1,0 +1,7 @@
+public enum HurtType
+{
+    PhysicsDamage,
+    MagicDamage,
+    Cure,
+    HolyDamage
+}

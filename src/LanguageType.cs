@@ -1,0 +1,5 @@
+public enum LanguageType
+{
+    中文简体,
+    English
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LevelUpEFX : MonoBehaviour
+{
+    public void Show()
+    {
+        gameObject.SetActive(true);
+    }
+}

@@ -1,0 +1,6 @@
+public enum MapMode
+{
+    Normal,
+    Hard,
+    Veteran
+}

@@ -1,0 +1,7 @@
+public enum MapType
+{
+    LevelMap,
+    NormalFB,
+    BOSSFB,
+    ForEverFB
+}

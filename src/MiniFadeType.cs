@@ -1,0 +1,5 @@
+public enum MiniFadeType
+{
+    FadeOut,
+    FadeIn
+}

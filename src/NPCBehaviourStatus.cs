@@ -1,0 +1,9 @@
+public enum NPCBehaviourStatus
+{
+    Idle,
+    Run,
+    Attack,
+    Skill,
+    Dead,
+    ShowRun
+}

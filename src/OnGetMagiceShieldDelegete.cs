@@ -1,0 +1,1 @@
+public delegate MagicShieldEffect OnGetMagiceShieldDelegete();

@@ -1,0 +1,6 @@
+public enum PlayerSkillExecuteType
+{
+    Direct,
+    SkillRing,
+    Hurt
+}

@@ -1,0 +1,5 @@
+public enum PlayerSkillTriggerType
+{
+    Direct,
+    EffectAnimation
+}

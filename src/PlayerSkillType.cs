@@ -1,0 +1,10 @@
+public enum PlayerSkillType
+{
+    None,
+    SelfSingleCha,
+    SelfRangChas,
+    EnimyRangChas,
+    SelfAllChas,
+    EnimyAllChas,
+    SelfAllHeros
+}

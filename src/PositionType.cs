@@ -1,0 +1,6 @@
+public enum PositionType
+{
+    Bottom,
+    Middle,
+    Top
+}

@@ -1,0 +1,26 @@
+public enum PropertyType
+{
+    Strength,
+    Agility,
+    Intelligence,
+    MagicPower,
+    MagicResistance,
+    Armor,
+    AttackRadius,
+    AttackPower,
+    AttackSpeedPercent,
+    Crit,
+    CritAttackPercent,
+    MoveSpeedPercent,
+    HP,
+    RecoverHPS,
+    PhyDodge,
+    MagicDodge,
+    DamageBonus,
+    DamageReduction,
+    TreasureRate,
+    VampiricByAttack,
+    VampiricByTargetCurrentHP,
+    VampiricByTargetTotalHP,
+    CdAccelerationPercent
+}

@@ -1,0 +1,8 @@
+public enum RarityType
+{
+    Common,
+    Fine,
+    Great,
+    Epic,
+    Legend
+}

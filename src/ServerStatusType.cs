@@ -1,0 +1,7 @@
+public enum ServerStatusType
+{
+    Idle,
+    Normal,
+    Crowd,
+    Full
+}

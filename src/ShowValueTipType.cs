@@ -1,0 +1,5 @@
+public enum ShowValueTipType
+{
+    To,
+    From
+}

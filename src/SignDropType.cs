@@ -1,0 +1,6 @@
+public enum SignDropType
+{
+    Gold,
+    Diamond,
+    PowerBean
+}

@@ -1,0 +1,6 @@
+namespace Syrivel
+{
+    public interface IHorse
+    {
+    }
+}

@@ -1,0 +1,14 @@
+public enum TriggerType
+{
+    None,
+    NormalAttack,
+    SpellSkill,
+    CritAttack,
+    GetNormallAttack,
+    GetChaSkillAttack,
+    GetPhysicsDamage,
+    GetMagicDamage,
+    GetCure,
+    GetHolyDamage,
+    GetCritDamage
+}
