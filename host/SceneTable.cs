@@ -6,11 +6,11 @@ public static class SceneTable
 {
     public const string first = "start";
 
-    public static Dictionary<string, Type[]> Build()
+    public static Dictionary<string, object[]> Build()
     {
-        Dictionary<string, Type[]> scenes = new Dictionary<string, Type[]>();
-        scenes[first] = new Type[] { typeof(StartLoad) };
-        scenes["login"] = new Type[] { };
+        Dictionary<string, object[]> scenes = new Dictionary<string, object[]>();
+        scenes[first] = new object[] { typeof(StartLoad) };
+        scenes["login"] = new object[] { };
         return scenes;
     }
 }

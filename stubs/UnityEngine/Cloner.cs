@@ -156,19 +156,28 @@ namespace UnityEngine
                         Object mapped;
                         f.SetValue(to, o != null && map.TryGetValue(o, out mapped) ? mapped : v);
                     }
+                    else if (v is Events.UnityEventBase && f.GetValue(to) is Events.UnityEventBase)
+                    {
+                        ((Events.UnityEventBase)f.GetValue(to)).CopyPersistentCalls((Events.UnityEventBase)v, map);
+                    }
                 }
             }
         }
     }
 
-    // The references a scene made in the editor would hold: a null field of a game script's type gets the scene's
-    // own object of that type, any other object field a new child carrying that type, filled the same way.
+    // The references a scene or prefab made in the editor would hold: a null field of a game script's type gets the
+    // own object of that type among the given roots, any other object field a new child carrying that type, filled the same way.
     internal static class SceneFiller
     {
         internal static void Fill(List<GameObject> roots)
         {
+            Fill(roots, roots);
+        }
+
+        internal static void Fill(List<GameObject> fillRoots, List<GameObject> roots)
+        {
             Queue<Component> todo = new Queue<Component>();
-            foreach (GameObject root in roots)
+            foreach (GameObject root in fillRoots)
             {
                 foreach (Component c in root.GetComponentsInChildren<Component>(true))
                 {
@@ -189,10 +198,10 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    Object found = Find(t);
+                    Object found = Find(t, roots);
                     if (found == null)
                     {
-                        GameObject child = new GameObject(f.Name);
+                        GameObject child = new GameObject(f.Name, !c.gameObject.isAsset);
                         child.transform.SetParent(c.transform, false);
                         if (t == typeof(GameObject))
                         {
@@ -218,14 +227,14 @@ namespace UnityEngine
             }
         }
 
-        private static Object Find(Type t)
+        private static Object Find(Type t, List<GameObject> roots)
         {
             bool shared = typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly != typeof(Object).Assembly || t == typeof(Camera);
             if (!shared)
             {
                 return null;
             }
-            foreach (GameObject root in PlayerLoop.Roots())
+            foreach (GameObject root in roots)
             {
                 foreach (GameObject go in root.SelfAndDescendants())
                 {

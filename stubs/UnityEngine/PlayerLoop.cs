@@ -33,8 +33,8 @@ namespace UnityEngine
         private static AsyncOperation pendingOperation;
         private static bool initMethodsRun;
 
-        // the host's scene table: for each scene name the root scripts it holds
-        public static Dictionary<string, Type[]> scenes = new Dictionary<string, Type[]>();
+        // the host's scene table: for each scene name its roots, each a root script's type or the Resources path of a prefab placed in the scene
+        public static Dictionary<string, object[]> scenes = new Dictionary<string, object[]>();
 
         // the exceptions the game's code threw while the loop ran it (Unity logs them and goes on)
         public static readonly List<Exception> exceptions = new List<Exception>();
@@ -69,7 +69,6 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             PlayerPrefs.Reload();
-            Resources.Reset();
         }
 
         public static void Frame()
@@ -363,8 +362,8 @@ namespace UnityEngine
 
         private static void LoadScene(string sceneName, bool first)
         {
-            Type[] rootScripts;
-            if (!scenes.TryGetValue(sceneName, out rootScripts))
+            object[] sceneRoots;
+            if (!scenes.TryGetValue(sceneName, out sceneRoots))
             {
                 Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
                 return;
@@ -380,19 +379,32 @@ namespace UnityEngine
             Application.loadedLevelName = sceneName;
             Lifecycle.Suspend();
             List<GameObject> built = new List<GameObject>();
+            List<GameObject> scripts = new List<GameObject>();
             try
             {
                 GameObject cam = new GameObject("Main Camera");
                 cam.tag = "MainCamera";
                 cam.AddComponent<Camera>();
                 built.Add(cam);
-                foreach (Type t in rootScripts)
+                foreach (object root in sceneRoots)
                 {
-                    GameObject go = new GameObject(t.Name);
-                    go.AddComponent(t);
-                    built.Add(go);
+                    Type t = root as Type;
+                    if (t != null)
+                    {
+                        GameObject go = new GameObject(t.Name);
+                        go.AddComponent(t);
+                        built.Add(go);
+                        scripts.Add(go);
+                    }
+                    else
+                    {
+                        GameObject prefab = (GameObject)Resources.Load((string)root, typeof(GameObject));
+                        GameObject go = (GameObject)Object.Instantiate(prefab);
+                        go.name = prefab.name;
+                        built.Add(go);
+                    }
                 }
-                SceneFiller.Fill(built);
+                SceneFiller.Fill(scripts, built);
             }
             finally
             {
