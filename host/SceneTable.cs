@@ -5,12 +5,14 @@ using System.Collections.Generic;
 public static class SceneTable
 {
     public const string first = "start";
+    // the prefab every scene places: it keeps the global objects (GameManager, WWWNetwork, the new-game archive...) across loads
+    private const string global = "Global/GlobalGameObjManager";
 
     public static Dictionary<string, object[]> Build()
     {
         Dictionary<string, object[]> scenes = new Dictionary<string, object[]>();
-        scenes[first] = new object[] { typeof(StartLoad) };
-        scenes["login"] = new object[] { };
+        scenes[first] = new object[] { typeof(StartLoad), global };
+        scenes["login"] = new object[] { global, typeof(GameLogin), typeof(LoginMsgPanel), typeof(LoginUIServerPanel) };
         return scenes;
     }
 }

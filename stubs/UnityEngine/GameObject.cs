@@ -99,6 +99,16 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
+            foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                foreach (Type required in new Type[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                {
+                    if (required != null && !required.IsAbstract && GetComponent(required) == null)
+                    {
+                        AddComponent(required);
+                    }
+                }
+            }
             Component c = Lifecycle.Create(componentType);
             c.gameObject = this;
             components.Add(c);

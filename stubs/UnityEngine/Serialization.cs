@@ -111,9 +111,9 @@ namespace UnityEngine
                     {
                         f.SetValue(target, Activator.CreateInstance(t));
                     }
-                    else if (IsSerializableClass(t) && depth < MaxDepth && HasDefaultConstructor(t))
+                    else if (IsSerializableClass(t) && depth < MaxDepth)
                     {
-                        object inner = Activator.CreateInstance(t, true);
+                        object inner = New(t);
                         FillDefaults(inner, depth + 1);
                         f.SetValue(target, inner);
                     }
@@ -130,9 +130,14 @@ namespace UnityEngine
             }
         }
 
-        internal static bool HasDefaultConstructor(Type t)
+        // as Unity's loader makes a serialized object: through its parameterless constructor, or without one when it has none
+        internal static object New(Type t)
         {
-            return t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+            if (t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+            {
+                return Activator.CreateInstance(t, true);
+            }
+            return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
         }
 
         // copies the serialized fields of source onto target, as Instantiate does; references to objects
@@ -182,9 +187,9 @@ namespace UnityEngine
                 }
                 return dst;
             }
-            if ((IsSerializableClass(t) || (t.IsValueType && !t.IsPrimitive && !t.IsEnum && t.Assembly != typeof(Object).Assembly)) && depth < MaxDepth && HasDefaultConstructor(t))
+            if ((IsSerializableClass(t) || (t.IsValueType && !t.IsPrimitive && !t.IsEnum && t.Assembly != typeof(Object).Assembly)) && depth < MaxDepth)
             {
-                object copy = Activator.CreateInstance(t, true);
+                object copy = New(t);
                 foreach (FieldInfo f in Fields(t))
                 {
                     f.SetValue(copy, CopyValue(f.GetValue(value), f.FieldType, map, depth + 1));

@@ -1,0 +1,30 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class TimingTests
+    {
+        [Fact]
+        public void FrameTipHidesWhenItsTimeComesAndNotWhileTheGameIsPaused()
+        {
+            GameRun.NewDataDir();
+            GameRun.Launch();
+            PlayerLoop.Frames(3);
+            FrameTip.instance.ShowMsg("saved", FrameTipIcon.Happy);
+            Animator popup = FrameTip.instance.ani;
+            Assert.True(popup.GetBool(FrameTip.instance.aniParam));
+
+            Time.timeScale = 0f;
+            PlayerLoop.Frames(300);
+            Assert.True(popup.GetBool(FrameTip.instance.aniParam));
+
+            Time.timeScale = 1f;
+            PlayerLoop.Frames(30);
+            Assert.True(popup.GetBool(FrameTip.instance.aniParam));
+            PlayerLoop.Frames(15);
+            Assert.False(popup.GetBool(FrameTip.instance.aniParam));
+            Assert.Empty(PlayerLoop.exceptions);
+        }
+    }
+}
