@@ -20,9 +20,21 @@ namespace UnityEngine
         public bool defaultBool { get; set; }
     }
 
+    // an event a clip sends to the Animator's GameObject at a time of the clip (Unity's AnimationEvent, under another
+    // name as the game has its own class of that name)
+    [System.Serializable]
+    public class ClipEvent
+    {
+        public float time;
+        public string functionName;
+        public string parameter;
+    }
+
     public class AnimationClip : Object
     {
         private float m_Length;
+        public bool loop;
+        public List<ClipEvent> clipEvents = new List<ClipEvent>();
 
         public AnimationClip()
         {
@@ -121,12 +133,14 @@ namespace UnityEngine
         }
     }
 
-    // The current state: one entered by Play or by a trigger (named after it) lasts its clip's length, one second
-    // when the controller has no clip of that name; then the animator rests in the state named after the last bool
-    // set true that is still true, else in the controller's default state.
+    // The current state: a trigger or Play enters the state of that name, and so does a bool set true when the
+    // controller has a clip of that name; a state lasts its clip's length (one second when there is no clip), then
+    // the animator rests in the state of the last bool set true that is still true, else the default state. The
+    // player loop advances it each frame and its clip's events go to the GameObject by SendMessage.
     public sealed class Animator : Behaviour
     {
         private const float DefaultStateLength = 1f;
+        private static readonly List<Animator> all = new List<Animator>();
 
         private readonly Dictionary<string, AnimatorControllerParameterType> setTypes = new Dictionary<string, AnimatorControllerParameterType>();
         private readonly List<string> setOrder = new List<string>();
@@ -140,9 +154,14 @@ namespace UnityEngine
         {
             public float speed = 1f;
             public string state;
-            public float length;
+            public AnimationClip clip;
             public float time;
-            public float lastTime;
+            public float firedUpTo = -1f;
+        }
+
+        public Animator()
+        {
+            all.Add(this);
         }
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
@@ -150,11 +169,7 @@ namespace UnityEngine
         public float speed
         {
             get { return now.speed; }
-            set
-            {
-                Advance();
-                now.speed = value;
-            }
+            set { now.speed = value; }
         }
 
         public AnimatorControllerParameter[] parameters
@@ -215,11 +230,20 @@ namespace UnityEngine
         public void SetBool(string name, bool value)
         {
             Register(name, AnimatorControllerParameterType.Bool);
+            bool was = GetBool(name);
             values[name] = value ? 1f : 0f;
             trueBools.Remove(name);
             if (value)
             {
                 trueBools.Add(name);
+                if (!was && runtimeAnimatorController != null && runtimeAnimatorController.Clip(name) != null)
+                {
+                    Enter(name);
+                }
+            }
+            else if (was && now.state == name)
+            {
+                Rest();
             }
         }
 
@@ -277,43 +301,30 @@ namespace UnityEngine
         public void Play(string stateName, int layer, float normalizedTime)
         {
             Enter(stateName);
-            now.time = normalizedTime * now.length;
+            now.time = normalizedTime * now.clip.length;
         }
 
         private void Enter(string stateName)
         {
             now.state = stateName;
-            now.length = Clip(stateName).length;
+            now.clip = Clip(stateName);
             now.time = 0f;
-            now.lastTime = Time.time;
+            now.firedUpTo = -1f;
         }
 
-        private void Advance()
+        // back to the resting state once a played state is over
+        private void Rest()
         {
-            float t = Time.time;
-            if (now.state != null)
+            string rest = trueBools.Count > 0 ? trueBools[trueBools.Count - 1] : (runtimeAnimatorController != null ? runtimeAnimatorController.defaultState : "idle");
+            if (now.state != rest)
             {
-                now.time += (t - now.lastTime) * now.speed;
-                if (now.time >= now.length)
-                {
-                    now.state = null;
-                }
+                Enter(rest);
             }
-            now.lastTime = t;
         }
 
         private string CurrentState()
         {
-            Advance();
-            if (now.state != null)
-            {
-                return now.state;
-            }
-            if (trueBools.Count > 0)
-            {
-                return trueBools[trueBools.Count - 1];
-            }
-            return runtimeAnimatorController != null ? runtimeAnimatorController.defaultState : "idle";
+            return now.state ?? (runtimeAnimatorController != null ? runtimeAnimatorController.defaultState : "idle");
         }
 
         private AnimationClip Clip(string stateName)
@@ -331,11 +342,62 @@ namespace UnityEngine
             return clip;
         }
 
+        // one frame of animation for every running Animator: state time goes on in scaled time at its speed, the clip's
+        // events fire as their times pass, and an ended state gives way to the resting one
+        internal static void UpdateAll()
+        {
+            all.RemoveAll(a => a.destroyed);
+            foreach (Animator a in all.ToArray())
+            {
+                if (a.enabledValue && a.gameObject != null && !a.gameObject.isAsset && a.gameObject.activeInHierarchy)
+                {
+                    a.Tick(Time.deltaTime);
+                }
+            }
+        }
+
+        private void Tick(float delta)
+        {
+            if (now.state == null)
+            {
+                Rest();
+            }
+            AnimationClip clip = now.clip;
+            string state = now.state;
+            now.time += delta * now.speed;
+            float upTo = clip.loop ? now.time : Mathf.Min(now.time, clip.length);
+            foreach (ClipEvent e in clip.clipEvents.ToArray())
+            {
+                float t = e.time;
+                while (t <= upTo)
+                {
+                    if (t > now.firedUpTo)
+                    {
+                        Messages.SendEvent(gameObject, e.functionName, e.parameter);
+                        if (now.state != state || destroyed)
+                        {
+                            return;
+                        }
+                    }
+                    if (!clip.loop || clip.length <= 0f)
+                    {
+                        break;
+                    }
+                    t += clip.length;
+                }
+            }
+            now.firedUpTo = upTo;
+            if (!clip.loop && now.time >= clip.length && !(trueBools.Count > 0 && trueBools[trueBools.Count - 1] == state))
+            {
+                Rest();
+            }
+        }
+
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             string state = CurrentState();
             float length = Clip(state).length;
-            return new AnimatorStateInfo(state, length, now.state != null ? now.time / now.length : 0f);
+            return new AnimatorStateInfo(state, length, length > 0f ? now.time / length : 0f);
         }
 
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)

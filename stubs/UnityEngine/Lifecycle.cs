@@ -75,6 +75,30 @@ namespace UnityEngine
             }
         }
 
+        // an animation event: the method of that name on each behaviour of the GameObject, its parameter from the event's text
+        internal static void SendEvent(GameObject go, string name, string parameter)
+        {
+            foreach (Component c in go.components.ToArray())
+            {
+                if (!(c is MonoBehaviour) || c.destroyed || !((MonoBehaviour)c).enabledValue)
+                {
+                    continue;
+                }
+                MethodInfo m = Find(c.GetType(), name, -1);
+                if (m == null)
+                {
+                    continue;
+                }
+                ParameterInfo[] ps = m.GetParameters();
+                object[] args = new object[ps.Length];
+                if (ps.Length == 1)
+                {
+                    args[0] = parameter == null ? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) : Convert.ChangeType(parameter, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture);
+                }
+                Call(c, m, args);
+            }
+        }
+
         internal static void Call(MonoBehaviour target, string name)
         {
             MethodInfo m = Find(target.GetType(), name, 0);

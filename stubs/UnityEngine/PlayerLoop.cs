@@ -98,6 +98,7 @@ namespace UnityEngine
                 }
             }
             RunInvokes();
+            Animator.UpdateAll();
             foreach (MonoBehaviour mb in Running())
             {
                 if (mb.started)
