@@ -12,7 +12,10 @@ public static class SceneTable
     {
         Dictionary<string, object[]> scenes = new Dictionary<string, object[]>();
         scenes[first] = new object[] { typeof(StartLoad), global };
-        scenes["login"] = new object[] { global, typeof(GameLogin), typeof(LoginMsgPanel), typeof(LoginUIServerPanel) };
+        scenes["login"] = new object[] { global, "Scenes/login" };
+        scenes["mScene"] = new object[] { global };
+        scenes["battleIntro"] = new object[] { global };
+        scenes["main"] = new object[] { global, typeof(MainUIRoot) };
         return scenes;
     }
 }

@@ -73,6 +73,7 @@ namespace UnityEngine
 
         public static void Frame()
         {
+            WWW.WaitPending();
             Time.NextFrame();
             RunPosted();
             RunStarts();

@@ -53,6 +53,7 @@ namespace UnityEngine
     public class WWW : IDisposable
     {
         private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+        private static readonly List<Task> pending = new List<Task>();
         private volatile bool done;
         private string m_Error;
         private byte[] m_Bytes = new byte[0];
@@ -96,7 +97,7 @@ namespace UnityEngine
                     }
                 }
             }
-            Task.Run(async () =>
+            Task sending = Task.Run(async () =>
             {
                 try
                 {
@@ -113,6 +114,23 @@ namespace UnityEngine
                 }
                 done = true;
             });
+            lock (pending)
+            {
+                pending.Add(sending);
+            }
+        }
+
+        // the player loop waits, in real time, for the requests of the last frame: a reply from this machine is there by
+        // the next frame, so game time and runs stay the same however fast the frames go
+        internal static void WaitPending()
+        {
+            Task[] tasks;
+            lock (pending)
+            {
+                tasks = pending.ToArray();
+                pending.Clear();
+            }
+            Task.WaitAll(tasks, TimeSpan.FromSeconds(35));
         }
 
         private static bool IsThisMachine(Uri uri)
