@@ -12,7 +12,7 @@ public static class SceneTable
     {
         Dictionary<string, object[]> scenes = new Dictionary<string, object[]>();
         scenes[first] = new object[] { typeof(StartLoad), global };
-        scenes["login"] = new object[] { global, "Scenes/login" };
+        scenes["login"] = new object[] { global, "UI/SceneCurtain", "Scenes/login" };
         scenes["mScene"] = new object[] { global };
         scenes["battleIntro"] = new object[] { global };
         scenes["main"] = new object[] { global, typeof(MainUIRoot) };
