@@ -16,6 +16,8 @@ public static class SceneTable
         scenes["mScene"] = new object[] { global };
         scenes["battleIntro"] = new object[] { global };
         scenes["main"] = new object[] { global, typeof(MainUIRoot) };
+        scenes["level1"] = new object[] { global, "Scenes/MapBattle", "Scenes/level1" };
+        scenes["level2"] = new object[] { global, "Scenes/MapBattle", "Scenes/level2" };
         return scenes;
     }
 }
