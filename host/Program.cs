@@ -62,7 +62,10 @@ public static class Program
                 PlayerLoop.Frames(int.Parse(parts[1]));
                 break;
             case "click":
-                Click(string.Join(" ", parts, 1, parts.Length - 1));
+                if (!Click(string.Join(" ", parts, 1, parts.Length - 1)))
+                {
+                    Console.WriteLine("no active object " + command.Substring(6));
+                }
                 break;
             case "type":
                 Type(parts[1], parts.Length > 2 ? parts[2] : string.Empty);
@@ -93,18 +96,19 @@ public static class Program
         }
     }
 
-    private static void Click(string name)
+    // a pointer click on the active object of that name (its pointer handlers, or a Button), then a frame
+    public static bool Click(string name)
     {
         GameObject go = GameObject.Find(name);
         if (go == null)
         {
-            Console.WriteLine("no active object " + name);
-            return;
+            return false;
         }
         PointerEventData data = new PointerEventData(EventSystem.current);
         data.position = Camera.main != null ? (Vector2)Camera.main.WorldToScreenPoint(go.transform.position) : Vector2.zero;
         ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
         PlayerLoop.Frame();
+        return true;
     }
 
     private static void Type(string name, string text)

@@ -36,5 +36,35 @@ namespace Game.Tests
                 PlayerLoop.Frame();
             }
         }
+
+        // a fresh launch up to the login screen
+        public static void ToLogin()
+        {
+            NewDataDir();
+            Launch();
+            FramesUntil(() => Application.loadedLevelName == "login", 10);
+            PlayerLoop.Frames(2);
+        }
+
+        // an offline start with a new archive, taken to the main menu as the tutorial's end takes it
+        public static void EnterMain()
+        {
+            ToLogin();
+            GameLogin.instance.StartGameWithStandaloneArchive();
+            FramesUntil(() => Application.loadedLevelName == "battleIntro");
+            GameManager.archive.otherData.finishGuid = true;
+            GameManager.instance.TurnToMainMenu();
+            FramesUntil(() => Application.loadedLevelName == "main");
+            PlayerLoop.Frames(90);
+        }
+
+        // the host's click on the active object of that name
+        public static void Click(string name)
+        {
+            if (!Program.Click(name))
+            {
+                throw new InvalidOperationException("no active object " + name);
+            }
+        }
     }
 }
