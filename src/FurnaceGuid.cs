@@ -52,6 +52,7 @@ public class FurnaceGuid : MonoBehaviour {
         // The guide counts as finished only when the last step is reached; leaving earlier means
         // it shows again next time.
         GameManager.archive.otherData.guid.furnaceGuid = true;
+        fPanel.ShowPanel(0);
         fjArrow.SetActive(false);
         this.gameObject.SetActive(false);
     }

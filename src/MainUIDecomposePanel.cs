@@ -194,9 +194,7 @@ public class MainUIDecomposePanel : MainUIWorkPanel
         {
             //金币不够 使用钻石
             int needGold = (int)(Cost - GameManager.archive.GetGold());
-            // If goldDimaondRatio is an integer, the division truncates before CeilToInt, so the
-            // ceiling has no effect.
-            int needDiamond = Mathf.CeilToInt((float)(needGold / GameInitConfigUtil.config.goldDimaondRatio));
+            int needDiamond = Mathf.CeilToInt((float)needGold / GameInitConfigUtil.config.goldDimaondRatio);
             if (needDiamond > GameManager.archive.GetDiamond())
             {
                 FrameTip.instance.ShowMsg(LanguageUtil.GetUIValue(noGoldTipKey));
@@ -269,7 +267,7 @@ public class MainUIDecomposePanel : MainUIWorkPanel
         {
             // Checks the balance again in case gold or diamonds changed while the dialog was open.
             int needGold = (int)(Cost - GameManager.archive.GetGold());
-            int needDiamond = Mathf.CeilToInt((float)(needGold / GameInitConfigUtil.config.goldDimaondRatio));
+            int needDiamond = Mathf.CeilToInt((float)needGold / GameInitConfigUtil.config.goldDimaondRatio);
             if (needDiamond <= GameManager.archive.GetDiamond())
             {
                 GameManager.archive.AddDiamond(-needDiamond);

@@ -119,10 +119,7 @@ public class MainUIFusionPanel : MainUIWorkPanel
         {
             long loss = Cost - GameManager.archive.GetGold();
 
-            // loss / goldDimaondRatio is divided before the float cast, so if both are integers
-            // the result is truncated before CeilToInt. With a ratio of 100, a loss of 250 gives
-            // 2, not 3.
-            int needDiamondCount = Mathf.CeilToInt( (float)(loss / GameInitConfigUtil.config.goldDimaondRatio ));
+            int needDiamondCount = Mathf.CeilToInt( (float)loss / GameInitConfigUtil.config.goldDimaondRatio );
             if(needDiamondCount>GameManager.archive.GetDiamond())
             {
                 FrameTip.instance.ShowMsg( LanguageUtil.GetUIValue(noGoldTipKey) );
@@ -136,7 +133,7 @@ public class MainUIFusionPanel : MainUIWorkPanel
             
         }
 
-        
+        int cost = Cost;
         // A configured combination consumes only the needed count of each item, and the result
         // goes to the bag.
         if(fc!=null)
@@ -219,9 +216,7 @@ public class MainUIFusionPanel : MainUIWorkPanel
         }
         GameManager.archive.cj.fusionCount++;
         GameManager.archive.otherData.record.fusion++;
-        // Cost is read again here, after the slots have changed, so it is priced on the remaining
-        // or new slot contents, not the inputs.
-        GameManager.archive.AddGold(-Cost);
+        GameManager.archive.AddGold(-cost);
         GlobalSoundManager.instance.PlaySound(sucessSound);
     }
 
@@ -232,7 +227,7 @@ public class MainUIFusionPanel : MainUIWorkPanel
             // Cost is recomputed at confirm time because the slots or gold may have changed while
             // the dialog was open.
             int leftGold = (int)(Cost - GameManager.archive.GetGold());
-            int needDiamondCount = Mathf.CeilToInt( (float)(leftGold / GameInitConfigUtil.config.goldDimaondRatio ));
+            int needDiamondCount = Mathf.CeilToInt( (float)leftGold / GameInitConfigUtil.config.goldDimaondRatio );
             if(needDiamondCount<=GameManager.archive.GetDiamond())
             {
                 GameManager.archive.AddDiamond(-needDiamondCount);

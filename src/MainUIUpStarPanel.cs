@@ -88,9 +88,7 @@ public class MainUIUpStarPanel : MainUIWorkPanel
         {
             long loss = Cost - GameManager.archive.GetGold();
 
-            // This is the same truncating conversion from missing gold to diamonds as on the
-            // fusion screen.
-            int needDiamondCount = Mathf.CeilToInt((float)(loss / GameInitConfigUtil.config.goldDimaondRatio));
+            int needDiamondCount = Mathf.CeilToInt((float)loss / GameInitConfigUtil.config.goldDimaondRatio);
             if(needDiamondCount>GameManager.archive.GetDiamond())
             {
                 FrameTip.instance.ShowMsg( LanguageUtil.GetUIValue(noGoldTipKey) );
@@ -328,6 +326,8 @@ public class MainUIUpStarPanel : MainUIWorkPanel
 
         GlobalSoundManager.instance.PlaySound(successSound);
         upEquipmentItemBtt.item.slots[posyIndex] = upStarItemBtt.item.itemName;
+        GameManager.archive.otherData.record.upPosy++;
+        AfterUp();
 
         // Once the runes match a configured recipe, the equipment turns into a Legend item. It
         // goes to the bag, or stays in the equipment slot if the bag is full.
@@ -353,8 +353,6 @@ public class MainUIUpStarPanel : MainUIWorkPanel
                 GameManager.archive.otherData.record.posyItemCount++;
             }
         }
-        GameManager.archive.otherData.record.upPosy++;
-        AfterUp();
     }
 
     /// <summary>
@@ -379,7 +377,7 @@ public class MainUIUpStarPanel : MainUIWorkPanel
         if (sure)
         {
             int leftGold = (int)(Cost - GameManager.archive.GetGold());
-            int needDiamondCount = Mathf.CeilToInt((float)(leftGold / GameInitConfigUtil.config.goldDimaondRatio));
+            int needDiamondCount = Mathf.CeilToInt((float)leftGold / GameInitConfigUtil.config.goldDimaondRatio);
             if (needDiamondCount <= GameManager.archive.GetDiamond())
             {
                 GameManager.archive.AddDiamond(-needDiamondCount);
