@@ -14,7 +14,7 @@ public static class SceneTable
         scenes[first] = new object[] { typeof(StartLoad), global };
         scenes["login"] = new object[] { global, "UI/SceneCurtain", "Scenes/login" };
         scenes["mScene"] = new object[] { global };
-        scenes["battleIntro"] = new object[] { global };
+        scenes["battleIntro"] = new object[] { global, "Scenes/battleIntro" };
         scenes["main"] = new object[] { global, "Scenes/main" };
         scenes["level1"] = new object[] { global, "Scenes/MapBattle", "Scenes/level1" };
         scenes["level2"] = new object[] { global, "Scenes/MapBattle", "Scenes/level2" };

@@ -46,13 +46,17 @@ namespace Game.Tests
             PlayerLoop.Frames(2);
         }
 
-        // an offline start with a new archive, taken to the main menu as the tutorial's end takes it
-        public static void EnterMain()
+        // an offline start with a new archive, taken to the main menu as the tutorial's end takes it; prepare changes the archive before the menu is built
+        public static void EnterMain(Action<GameArchiveEntity> prepare = null)
         {
             ToLogin();
             GameLogin.instance.StartGameWithStandaloneArchive();
             FramesUntil(() => Application.loadedLevelName == "battleIntro");
             GameManager.archive.otherData.finishGuid = true;
+            if (prepare != null)
+            {
+                prepare(GameManager.archive);
+            }
             GameManager.instance.TurnToMainMenu();
             FramesUntil(() => Application.loadedLevelName == "main");
             PlayerLoop.Frames(90);
