@@ -49,7 +49,8 @@ public static class Program
         return 0;
     }
 
-    private static void Run(string command)
+    // one line of typed input
+    public static void Run(string command)
     {
         string[] parts = command.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
         if (parts.Length == 0 || parts[0].StartsWith("#"))

@@ -904,7 +904,6 @@ public class UIItemInfoPanel : MonoBehaviour
 		{
 			GlobalSoundManager.instance.PlaySound(sellSound);
 			GameManager.archive.AddGold(_item.cost);
-			GameManager.archive.AddGold(_item.cost);
 			if (GameManager.archive.bag.HasItem(_item))
 			{
 				GameManager.archive.bag.RemoveItem(_item);

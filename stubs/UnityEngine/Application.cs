@@ -267,6 +267,12 @@ namespace UnityEngine
             releaseNext = true;
         }
 
+        // the pointer moved to a screen point, its button left as it is (a drag's travel)
+        public static void Move(Vector2 screenPoint)
+        {
+            mousePosition = new Vector3(screenPoint.x, screenPoint.y, 0f);
+        }
+
         // the host's key press, seen by GetKeyDown for one frame
         public static void PressKey(KeyCode key)
         {

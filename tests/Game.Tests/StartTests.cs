@@ -1,4 +1,5 @@
-using System.Linq;
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -14,9 +15,41 @@ namespace Game.Tests
             GameRun.FramesUntil(() => Application.loadedLevelName == "login", 10);
 
             Assert.Equal("login", Application.loadedLevelName);
-            Assert.Contains(Object.FindObjectsOfType<GameObject>(), go => go.name == "FrontUI" && go.transform.parent == null);
-            Assert.DoesNotContain(Object.FindObjectsOfType<StartLoad>(), s => s != null);
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<GameObject>(), go => go.name == "FrontUI" && go.transform.parent == null);
+            Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<StartLoad>(), s => s != null);
             Assert.Empty(PlayerLoop.exceptions);
+        }
+
+        [Fact]
+        public void NewPlayerGoesThroughTheTutorialIntoMainAndTheNextLaunchLoadsTheSave()
+        {
+            GameRun.NewDataDir();
+            UnityEngine.Random.InitState(7);
+            GameRun.Launch();
+            foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "walkthrough.txt")))
+            {
+                if (line == "quit")
+                {
+                    break;
+                }
+                Program.Run(line);
+            }
+            Assert.Equal("main", Application.loadedLevelName);
+            Assert.True(GameManager.archive.otherData.finishGuid);
+            Assert.Contains(GameManager.archive.bag.items, i => i != null && i.itemName == "IronSword" && i.GetRarity() == RarityType.Fine);
+            Program.Run("quit");
+            Assert.True(PlayerPrefs.HasKey("standalone_archive_key"));
+            Assert.Empty(PlayerLoop.exceptions);
+
+            GameRun.Launch();
+            GameRun.FramesUntil(() => Application.loadedLevelName == "login", 10);
+            PlayerLoop.Frames(90);
+            GameRun.Click("StartGameBtt");
+            GameRun.FramesUntil(() => Application.loadedLevelName == "main");
+
+            Assert.Equal("main", Application.loadedLevelName);
+            Assert.True(GameManager.archive.otherData.finishGuid);
+            Assert.Contains(GameManager.archive.bag.items, i => i != null && i.itemName == "IronSword" && i.GetRarity() == RarityType.Fine);
         }
     }
 }
