@@ -330,20 +330,22 @@ namespace Game.Tests
             List<BaseItem> drops = FBattleManager.instance.allDropItems;
             Assert.Contains(drops, i => i.itemName == "IronOre" || i.itemName == "EquipStar");
             Assert.Equal(drops.Select(i => i.itemName), GameManager.instance.battleData.dropItems.Select(i => i.itemName));
-            BaseItem drop = drops[0];
+            List<BaseItem> lying = new List<BaseItem>(drops);
+            Vector2 at = Camera.main.WorldToScreenPoint(drops[0].transform.position);
             BagEntity bag = GameManager.archive.bag;
+            bag.items.Clear();
             while (bag.AddItem(Item("IronHelmet")))
             {
             }
-            Input.Tap(Camera.main.WorldToScreenPoint(drop.transform.position));
+            Input.Tap(at);
             PlayerLoop.Frames(2);
             Assert.Equal(LanguageUtil.GetUIValue("bagIsFull"), Tip());
-            Assert.Contains(drop, drops);
-            bag.items[5] = null;
-            Input.Tap(Camera.main.WorldToScreenPoint(drop.transform.position));
+            Assert.All(lying, d => Assert.Contains(d, drops));
+            bag.RemoveItem(5);
+            Input.Tap(at);
             PlayerLoop.Frames(2);
-            Assert.Equal(drop.itemName, bag.items[5].itemName);
-            Assert.DoesNotContain(drop, drops);
+            BaseItem picked = Assert.Single(lying, d => !drops.Contains(d));
+            Assert.Equal(picked.itemName, bag.items[5].itemName);
             Assert.Empty(PlayerLoop.exceptions);
         }
 
