@@ -16,6 +16,7 @@ public static class SceneTable
         scenes["mScene"] = new object[] { global };
         scenes["battleIntro"] = new object[] { global, "Scenes/battleIntro" };
         scenes["main"] = new object[] { global, "Scenes/main" };
+        scenes["pvp1"] = new object[] { global, "Scenes/pvp1" };
         scenes["level1"] = new object[] { global, "Scenes/MapBattle", "Scenes/level1" };
         scenes["level2"] = new object[] { global, "Scenes/MapBattle", "Scenes/level2" };
         return scenes;

@@ -230,6 +230,7 @@ public class BattleNetUI : MonoBehaviour {
 
     public void TurnToMainMenu()
     {
+        CancelInvoke();
         AutoFail();
         this.setPanel.gameObject.SetActive(false);
         GameManager.instance.StopGame();

@@ -36,7 +36,8 @@ namespace Game.Tests
             }
             Assert.Equal("main", Application.loadedLevelName);
             Assert.True(GameManager.archive.otherData.finishGuid);
-            Assert.Contains(GameManager.archive.bag.items, i => i != null && i.itemName == "IronSword" && i.GetRarity() == RarityType.Fine);
+            string bag = string.Join(",", GameManager.archive.bag.items.ConvertAll(i => i == null ? "-" : i.itemName + i.GetRarity()));
+            long gold = GameManager.archive.GetGold();
             Program.Run("quit");
             Assert.True(PlayerPrefs.HasKey("standalone_archive_key"));
             Assert.Empty(PlayerLoop.exceptions);
@@ -49,7 +50,8 @@ namespace Game.Tests
 
             Assert.Equal("main", Application.loadedLevelName);
             Assert.True(GameManager.archive.otherData.finishGuid);
-            Assert.Contains(GameManager.archive.bag.items, i => i != null && i.itemName == "IronSword" && i.GetRarity() == RarityType.Fine);
+            Assert.Equal(bag, string.Join(",", GameManager.archive.bag.items.ConvertAll(i => i == null ? "-" : i.itemName + i.GetRarity())));
+            Assert.Equal(gold, GameManager.archive.GetGold());
         }
     }
 }
