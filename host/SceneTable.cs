@@ -15,10 +15,12 @@ public static class SceneTable
         scenes["login"] = new object[] { global, "UI/SceneCurtain", "Scenes/login" };
         scenes["mScene"] = new object[] { global };
         scenes["battleIntro"] = new object[] { global, "Scenes/battleIntro" };
-        scenes["main"] = new object[] { global, "Scenes/main" };
-        scenes["pvp1"] = new object[] { global, "Scenes/pvp1" };
+        scenes["main"] = new object[] { global, "Scenes/main", "Scenes/mainmap" };
         scenes["level1"] = new object[] { global, "Scenes/MapBattle", "Scenes/level1" };
         scenes["level2"] = new object[] { global, "Scenes/MapBattle", "Scenes/level2" };
+        scenes["fb1"] = new object[] { global, "Scenes/MapBattle", "Scenes/fb1" };
+        scenes["endless1"] = new object[] { global, "Scenes/MapBattle", "Scenes/endless1" };
+        scenes["pvp1"] = new object[] { global, "Scenes/pvp1" };
         return scenes;
     }
 }

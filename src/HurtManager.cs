@@ -185,8 +185,11 @@ public class HurtManager : GameVedioBehaviour
                 }
             }
         }
-        // Every hit, miss or cure that gets here is passed to the target's controller.
-        hd.to.controller.GetHurt(hd);
+        // Every hit or cure that gets here is passed to the target's controller; a miss deals nothing.
+        if (!hd.miss)
+        {
+            hd.to.controller.GetHurt(hd);
+        }
     }
 
     private void DoNoramlAttackBlood(HurtData hd)

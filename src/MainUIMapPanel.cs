@@ -69,7 +69,7 @@ public class MainUIMapPanel : MainUILeftWorkPanel
         base.OnLeftBttSelect(btt);
         if (btt.index < worldPanels.Length)
         {
-            worldPanels[btt.index].Show();
+            ShowWorldPanel(btt.index);
         }
     }
     public static MainUIMapPanel instance

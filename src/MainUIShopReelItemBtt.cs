@@ -65,9 +65,7 @@ public class MainUIShopReelItemBtt : MonoBehaviour, IPointerClickHandler
         get
         {
             int dCost = _item.cost;
-            // The ratio must be non-zero. If it is an integer type the division truncates before
-            // rounding up; with a float ratio, cost 25 at ratio 10 gives 3.
-            int gCost = Mathf.CeilToInt(dCost / GameInitConfigUtil.config.goldDimaondRatio);
+            int gCost = Mathf.CeilToInt(dCost / (float)GameInitConfigUtil.config.goldDimaondRatio);
             return gCost;
         }
     }

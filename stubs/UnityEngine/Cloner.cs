@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -169,6 +170,9 @@ namespace UnityEngine
     // own object of that type among the given roots, any other object field a new child carrying that type, filled the same way.
     internal static class SceneFiller
     {
+        // fields a data file sets to null: left empty in the editor, so not filled
+        internal static readonly ConditionalWeakTable<Component, HashSet<string>> leftEmpty = new ConditionalWeakTable<Component, HashSet<string>>();
+
         internal static void Fill(List<GameObject> roots)
         {
             Fill(roots, roots);
@@ -191,10 +195,12 @@ namespace UnityEngine
                 {
                     continue;
                 }
+                HashSet<string> empty;
+                leftEmpty.TryGetValue(c, out empty);
                 foreach (FieldInfo f in Serialization.Fields(c.GetType()))
                 {
                     Type t = f.FieldType;
-                    if (!typeof(Object).IsAssignableFrom(t) || f.GetValue(c) as Object != null)
+                    if (!typeof(Object).IsAssignableFrom(t) || f.GetValue(c) as Object != null || empty != null && empty.Contains(f.Name))
                     {
                         continue;
                     }

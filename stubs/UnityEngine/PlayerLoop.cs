@@ -107,6 +107,7 @@ namespace UnityEngine
                     Messages.Call(mb, "LateUpdate");
                 }
             }
+            RunDestroys();
             foreach (Coroutine c in coroutines.ToArray())
             {
                 if (c.Ready(true))
