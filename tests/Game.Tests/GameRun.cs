@@ -21,6 +21,7 @@ namespace Game.Tests
         {
             PlayerLoop.Reset();
             PlayerLoop.scenes = SceneTable.Build();
+            GameManager.gameMode = GameMode.SingleBattle;
         }
 
         public static void Launch()
