@@ -276,6 +276,7 @@ public class FUIRoot : MonoBehaviour {
     /// </summary>
     private void ToTurnToMainMenu() {
 
+        CancelInvoke("Pause");
         Time.timeScale = 1;
 
         /* GA Fail 统计 */

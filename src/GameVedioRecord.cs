@@ -69,7 +69,7 @@ public class GameVedioRecord : IComparable<GameVedioRecord>{
 				methodName = gb.methodNameList[index];
 			}
 			Type t = gb.GetType();
-			MethodInfo mif = t.GetMethod(methodName,BindingFlags.Instance | BindingFlags.Public | BindingFlags.Static);
+			MethodInfo mif = t.GetMethod(methodName,BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
 			// After loading from JSON only a is filled, so the arguments are rebuilt from it,
 			// typed by the method's parameters.
 			if(this.args==null){

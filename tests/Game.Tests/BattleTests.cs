@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Syrivel.Utils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -14,14 +15,14 @@ namespace Game.Tests
         // the main menu of a player past the menu guide (the first battle entered sets finishUIGuid), the archive set up first
         private static void ToMain(Action<GameArchiveEntity> setUp = null)
         {
-            GameRun.EnterMain();
-            GameManager.archive.otherData.finishUIGuid = true;
-            if (setUp != null)
+            GameRun.EnterMain(a =>
             {
-                setUp(GameManager.archive);
-            }
-            GameManager.instance.TurnToMainMenu();
-            PlayerLoop.Frames(90);
+                a.otherData.finishUIGuid = true;
+                if (setUp != null)
+                {
+                    setUp(a);
+                }
+            });
         }
 
         private static void Click(Component target)
@@ -93,8 +94,7 @@ namespace Game.Tests
         // Fireball unlocked and learnt
         private static void Learnt(GameArchiveEntity a)
         {
-            a.GetPskill("Fireball").locked = false;
-            a.GetPskill("Fireball").level = 1;
+            a.AddPSkill(new PlayerSkillEntity { skillName = "Fireball", level = 1 });
         }
 
         private static bool Near(Transform point, BaseCharactor hero)
@@ -115,6 +115,12 @@ namespace Game.Tests
         private static List<BaseCharactor> Enemies()
         {
             return Object.FindObjectsOfType<BaseCharactor>().Where(c => c.camp == CampType.Tribe && !c.dead).ToList();
+        }
+
+        // each hero of a side: name, health, dead or not
+        private static List<string> Standing(List<BaseCharactor> heros)
+        {
+            return heros.Select(h => h.charactorName + " " + (int)h.property.currentHealth + (h.dead ? " dead" : string.Empty)).ToList();
         }
 
         [Fact]
@@ -299,12 +305,12 @@ namespace Game.Tests
             BaseCharactor chief = Enemies().Single(e => e.boss);
             List<BaseCharactor> before = Enemies();
 
-            GameRun.FramesUntil(() => Enemies().Except(before).Any(e => e.charactorName == "Goblin"), 300);
+            GameRun.FramesUntil(() => Enemies().Except(before).Any(e => e.charactorName == "Goblin" && !e.isCallUnit), 300);
 
-            Assert.Contains(Enemies().Except(before), e => e.charactorName == "Goblin");
+            Assert.Contains(Enemies().Except(before), e => e.charactorName == "Goblin" && !e.isCallUnit);
             chief.property.currentHealth = 1;
-            GameRun.FramesUntil(() => chief.dead, 600);
-            GameRun.FramesUntil(() => FBattleManager.instance.gameIsOver, 1200);
+            GameRun.FramesUntil(() => FBattleManager.instance.gameIsOver, 3000);
+            Assert.True(chief.dead);
             Assert.Equal(FBattleResultType.Win, FBattleManager.instance.battleResult);
             Assert.Empty(PlayerLoop.exceptions);
         }
@@ -423,6 +429,7 @@ namespace Game.Tests
             GameRun.Click("VictoryMainMenuBtt");
             GameRun.FramesUntil(() => Application.loadedLevelName == "main");
             PlayerLoop.Frames(90);
+            Assert.Equal(LanguageUtil.GetUIValue("fb.unlock.tip").Replace("${param}", MapsInfoConfig.GetMapTipEntity("fb1").GetShowName()), Tip());
             GameRun.Click("MapBtt");
             PlayerLoop.Frames(10);
             Assert.True(Shown("Level2Btt"));
@@ -483,7 +490,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RestartCostsStaminaOrDiamondsWhenShort()
+        public void RestartShortOfStaminaIsPaidWithDiamonds()
         {
             Fight("level1");
             FBattleManager battle = FBattleManager.instance;
@@ -525,6 +532,45 @@ namespace Game.Tests
             GameRun.FramesUntil(() => Application.loadedLevelName == "main");
             Assert.Equal(1f, Time.timeScale);
             Assert.Empty(PlayerLoop.exceptions);
+        }
+        // an arena fight, recorded, kept on the device when the player asks for its replay, replayed to the same end
+        [Fact]
+        public void ArenaFightIsKeptLocallyAndItsReplayEndsAsItDid()
+        {
+            using (Online online = new Online())
+            {
+                online.ToMain("Hero", "alice");
+                online.Rival("bob", "Bob", "Avalon,Crow");
+                GameRun.Click("ArenaBtt");
+                GameRun.Click("BattleHerosBtt");
+                Click(Object.FindObjectsOfType<MainUIBattleHeroBtt>().First(b => b.gameObject.activeInHierarchy && b.hero.heroName == "Crow"));
+                GameRun.Click("BattleHerosCloseBtt");
+                GameRun.Click("BattleMatchBtt");
+                GameRun.FramesUntil(() => Shown("MatchRecord1"));
+                GameRun.Click("MatchRecord1SelectBtt");
+                GameRun.Click("ComfirmOK");
+                GameRun.FramesUntil(() => BattleNetGameManager.instance != null && BattleNetGameManager.instance.status >= BattleNetGameStatus.Win, 3000);
+                BattleNetGameManager fight = BattleNetGameManager.instance;
+                BattleNetGameStatus result = fight.status;
+                List<string> challengers = Standing(fight.challengerHeros);
+                List<string> defenders = Standing(fight.defenderHeros);
+                GameRun.FramesUntil(() => Shown("BattleResultReplayBtt"));
+
+                GameRun.Click("BattleResultReplayBtt");
+                GameVedioData kept = (GameVedioData)JsonUtil.DeserializeObject(PlayerPrefs.GetString(WWWNetwork.username + "_local_LocalVedioData"), typeof(GameVedioData));
+                Assert.Equal(GameVedioManager.vedioData.records.Count, kept.records.Count);
+                Assert.Equal(GameVedioManager.vedioData.result, kept.result);
+                GameRun.FramesUntil(() => BattleNetGameManager.instance != fight && BattleNetGameManager.instance != null);
+                Assert.Equal(GameVedioMode.rePlay, GameVedioManager.instance.mode);
+                GameRun.FramesUntil(() => BattleNetGameManager.instance.status >= BattleNetGameStatus.Win, 3000);
+
+                Assert.Equal(result, BattleNetGameManager.instance.status);
+                Assert.Equal(challengers, Standing(BattleNetGameManager.instance.challengerHeros));
+                Assert.Equal(defenders, Standing(BattleNetGameManager.instance.defenderHeros));
+                GameRun.FramesUntil(() => Shown("ReplayResult"));
+                Assert.True(Shown(result == BattleNetGameStatus.Win ? "ChallengerWinLogo" : result == BattleNetGameStatus.Fail ? "ChallengerFailLogo" : "ChallengerDrawLogo"));
+                Assert.Empty(PlayerLoop.exceptions);
+            }
         }
     }
 }
