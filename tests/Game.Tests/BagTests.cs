@@ -44,18 +44,6 @@ namespace Game.Tests
             return item;
         }
 
-        // a press on one slot, dragged and released over another
-        private static void Drag(string from, string to)
-        {
-            GameObject source = GameObject.Find(from);
-            PointerEventData data = new PointerEventData(EventSystem.current);
-            ExecuteEvents.Execute(source, data, ExecuteEvents.beginDragHandler);
-            ExecuteEvents.Execute(source, data, ExecuteEvents.dragHandler);
-            ExecuteEvents.Execute(GameObject.Find(to), data, ExecuteEvents.dropHandler);
-            ExecuteEvents.Execute(source, data, ExecuteEvents.endDragHandler);
-            PlayerLoop.Frame();
-        }
-
         private static string Tip()
         {
             return FrameTip.instance.msg.text;
@@ -120,9 +108,9 @@ namespace Game.Tests
             GameRun.Click("ShopBtt");
             GameRun.Click("StoreTabBtt");
 
-            Drag("BagSlot3", "BagSlot2");
-            Drag("BagSlot1", "StoreSlot1");
-            Drag("BagSlot2", "BagSlot4");
+            GameRun.Drag("BagSlot3", "BagSlot2");
+            GameRun.Drag("BagSlot1", "StoreSlot1");
+            GameRun.Drag("BagSlot2", "BagSlot4");
 
             Assert.Equal(6, bag.items[3].GetCount());
             Assert.Null(bag.items[1]);

@@ -34,12 +34,7 @@ namespace Game.Tests
         // a drag from the furnace bag's slot holding the item onto the named slot
         static void Drag(ItemEntity item, string to)
         {
-            GameObject from = MainUIFurnacePanel.instance.bagPanel.GetComponentsInChildren<UIBagItemBtt>().First(b => b.item == item).gameObject;
-            PointerEventData data = new PointerEventData(EventSystem.current);
-            ExecuteEvents.Execute(from, data, ExecuteEvents.beginDragHandler);
-            ExecuteEvents.Execute(GameObject.Find(to), data, ExecuteEvents.dropHandler);
-            ExecuteEvents.Execute(from, data, ExecuteEvents.endDragHandler);
-            PlayerLoop.Frame();
+            GameRun.Drag(MainUIFurnacePanel.instance.bagPanel.GetComponentsInChildren<UIBagItemBtt>().First(b => b.item == item).gameObject, GameObject.Find(to));
         }
 
         static string Tip(string key)

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -61,6 +62,22 @@ namespace Game.Tests
             GameManager.instance.TurnToMainMenu();
             FramesUntil(() => Application.loadedLevelName == "main");
             PlayerLoop.Frames(90);
+        }
+
+        // a drag as the player makes it: begun on one object, dragged, dropped on another, ended, then a frame
+        public static void Drag(GameObject source, GameObject target)
+        {
+            PointerEventData data = new PointerEventData(EventSystem.current);
+            ExecuteEvents.Execute(source, data, ExecuteEvents.beginDragHandler);
+            ExecuteEvents.Execute(source, data, ExecuteEvents.dragHandler);
+            ExecuteEvents.Execute(target, data, ExecuteEvents.dropHandler);
+            ExecuteEvents.Execute(source, data, ExecuteEvents.endDragHandler);
+            PlayerLoop.Frame();
+        }
+
+        public static void Drag(string from, string to)
+        {
+            Drag(GameObject.Find(from), GameObject.Find(to));
         }
 
         // the host's click on the active object of that name

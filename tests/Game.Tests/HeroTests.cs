@@ -41,16 +41,6 @@ namespace Game.Tests
             PlayerLoop.Frame();
         }
 
-        static void Drag(string from, string to)
-        {
-            GameObject source = GameObject.Find(from);
-            PointerEventData data = new PointerEventData(EventSystem.current);
-            ExecuteEvents.Execute(source, data, ExecuteEvents.beginDragHandler);
-            ExecuteEvents.Execute(GameObject.Find(to), data, ExecuteEvents.dropHandler);
-            ExecuteEvents.Execute(source, data, ExecuteEvents.endDragHandler);
-            PlayerLoop.Frame();
-        }
-
         // picks a bag item and presses the use button of its card
         static void Use(string bagSlot)
         {
@@ -148,12 +138,12 @@ namespace Game.Tests
             float armed = Shown.property.attackPower;
             Assert.True(armed > bare);
 
-            Drag("BodyWeapon", "BagSlot3");
+            GameRun.Drag("BodyWeapon", "BagSlot3");
             Assert.Null(avalon.GetItem(ItemType.Weapon));
             Assert.Same(sword, GameManager.archive.bag.items[2]);
             Assert.Equal(bare, Shown.property.attackPower);
 
-            Drag("BagSlot3", "BodyWeapon");
+            GameRun.Drag("BagSlot3", "BodyWeapon");
             Assert.Same(sword, avalon.GetItem(ItemType.Weapon));
             Assert.Equal(armed, Shown.property.attackPower);
             Assert.Empty(PlayerLoop.exceptions);
@@ -355,13 +345,13 @@ namespace Game.Tests
 
             Use("BagSlot3");
             Assert.Equal(LanguageUtil.GetUIValue("hero.item.levelIsHigh"), Tip);
-            Drag("BagSlot3", "BodyWeapon");
+            GameRun.Drag("BagSlot3", "BodyWeapon");
             Assert.Null(avalon.GetItem(ItemType.Weapon));
 
             SelectHero("Rachel");
             Use("BagSlot3");
             Assert.Equal(LanguageUtil.GetUIValue("hero.item.meleeOnly"), Tip);
-            Drag("BagSlot3", "BodyWeapon");
+            GameRun.Drag("BagSlot3", "BodyWeapon");
             Assert.Null(Panel.currentHero.GetItem(ItemType.Weapon));
             Assert.NotNull(GameManager.archive.bag.GetItemByName("SteelSword"));
         }
