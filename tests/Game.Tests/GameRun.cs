@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -20,6 +22,13 @@ namespace Game.Tests
 
         public static void Reset()
         {
+            // a fresh process has no save of the last run still on its way from a worker thread
+            for (int i = 0; i < 100 && ThreadPool.PendingWorkItemCount > 0; i++)
+            {
+                Thread.Sleep(10);
+            }
+            Thread.Sleep(10);
+            ((System.Collections.IList)typeof(ThreadLoom).GetField("_actions", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
             PlayerLoop.Reset();
             PlayerLoop.scenes = SceneTable.Build();
             GameManager.gameMode = GameMode.SingleBattle;

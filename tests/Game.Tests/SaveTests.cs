@@ -26,6 +26,7 @@ namespace Game.Tests
 
             GameManager.instance.TurnToMainMenu();
             GameRun.FramesUntil(() => Saved().gold == gold);
+            PlayerLoop.Frames(300);
             Assert.Equal(4, Saved().GetHero("Avalon").level);
             GameManager.archive.AddGold(5);
             PlayerLoop.Quit();
