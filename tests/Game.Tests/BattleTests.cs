@@ -300,7 +300,7 @@ namespace Game.Tests
         [Fact]
         public void BossWaveCallsGoblinsWhileTheChiefLives()
         {
-            Fight("level2", a => { a.FinishMap("level1", MapMode.Normal); a.GetHero("Avalon").level = 8; a.GetHero("Crow").level = 8; });
+            Fight("level2", a => { a.FinishMap("level1", MapMode.Normal); Strong(a); });
             GameRun.FramesUntil(() => Enemies().Any(e => e.boss), 3000);
             BaseCharactor chief = Enemies().Single(e => e.boss);
             List<BaseCharactor> before = Enemies();

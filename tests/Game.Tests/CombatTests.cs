@@ -408,17 +408,16 @@ namespace Game.Tests
                     taken.Add(hd);
                 }
             }
-            for (int i = 0; i < 40 && !hurts.Exists(h => h.effect != null); i++)
+            for (int i = 0; i < 40 && !hurts.Exists(h => h.effect != null && h.to == chief); i++)
             {
                 CharactorUtil.Hurt(CharactorUtil.CreateNormalHurtData(avalon, chief));
                 chief.property.currentHealth = chief.property.maxHealth;
                 Seconds(1.1f);
             }
 
-            HurtData burn = hurts.Find(h => h.effect != null && h.effect.effectName == "burn");
+            HurtData burn = hurts.Find(h => h.effect != null && h.effect.effectName == "burn" && h.to == chief);
             Assert.NotNull(burn);
             Assert.Equal(HurtType.MagicDamage, burn.hurtType);
-            Assert.Equal(chief, burn.to);
             float full = taken.ConvertAll(h => h.point).Max();
             List<HurtData> blocked = taken.FindAll(h => h.point < full);
             Assert.NotEmpty(blocked);

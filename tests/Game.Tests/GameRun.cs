@@ -30,6 +30,7 @@ namespace Game.Tests
             Thread.Sleep(10);
             ((System.Collections.IList)typeof(ThreadLoom).GetField("_actions", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
             PlayerLoop.Reset();
+            UnityEngine.Random.InitState(1);
             PlayerLoop.scenes = SceneTable.Build();
             GameManager.gameMode = GameMode.SingleBattle;
         }
