@@ -26,5 +26,26 @@ namespace Game.Tests
             Assert.False(popup.GetBool(FrameTip.instance.aniParam));
             Assert.Empty(PlayerLoop.exceptions);
         }
+
+        [Fact]
+        public void RewardDiamondsComeAfterTheirDelayAndNotWhileTheGameIsPaused()
+        {
+            GameRun.EnterMain();
+            GameManager.instance.TurnToMainMenu();
+            GameRun.FramesUntil(() => MainUIRoot.instance == null);
+            GameRun.FramesUntil(() => MainUIRoot.instance != null);
+            long diamonds = GameManager.archive.GetDiamond();
+            GameManager.rewardDiamond = 5;
+            PlayerLoop.Frame();
+
+            Time.timeScale = 0f;
+            PlayerLoop.Frames(300);
+            Assert.Equal(diamonds, GameManager.archive.GetDiamond());
+
+            Time.timeScale = 1f;
+            PlayerLoop.Frames(Mathf.CeilToInt(MainUIRoot.instance.rewardDelayTime / Time.step) + 2);
+            Assert.Equal(diamonds + 5, GameManager.archive.GetDiamond());
+            Assert.Empty(PlayerLoop.exceptions);
+        }
     }
 }
