@@ -4,7 +4,8 @@ using System.Collections.Generic;
 
 namespace Pathfinding.Serialization.JsonFx
 {
-    public class JsonReaderSettings
+    // what the reader's and the writer's settings share: the converters asked first, in the order they were added
+    public abstract class JsonConverterSettings
     {
         private readonly List<JsonConverter> converters = new List<JsonConverter>();
 
@@ -24,5 +25,9 @@ namespace Pathfinding.Serialization.JsonFx
             }
             return null;
         }
+    }
+
+    public class JsonReaderSettings : JsonConverterSettings
+    {
     }
 }
