@@ -63,9 +63,28 @@ public static class Program
                 PlayerLoop.Frames(int.Parse(parts[1]));
                 break;
             case "click":
-                if (!Click(string.Join(" ", parts, 1, parts.Length - 1)))
+            case "hold":
+                GameObject target = Find(parts[1], parts[0] == "click" && parts.Length > 2 ? int.Parse(parts[2]) : 1);
+                if (target == null)
                 {
-                    Console.WriteLine("no active object " + command.Substring(6));
+                    Console.WriteLine("no active object " + parts[1]);
+                }
+                else
+                {
+                    Hold(target, parts[0] == "hold" ? int.Parse(parts[2]) : 0);
+                }
+                break;
+            case "drag":
+                string[] to = parts[2].Split(' ');
+                GameObject source = Find(parts[1], 1);
+                GameObject drop = to.Length == 1 ? Find(to[0], 1) : null;
+                if (source == null || (drop == null && to.Length == 1))
+                {
+                    Console.WriteLine("no active object " + (source == null ? parts[1] : to[0]));
+                }
+                else
+                {
+                    Drag(source, drop, drop != null ? Vector2.zero : new Vector2(float.Parse(to[0], CultureInfo.InvariantCulture), float.Parse(to[1], CultureInfo.InvariantCulture)));
                 }
                 break;
             case "type":
@@ -97,19 +116,50 @@ public static class Program
         }
     }
 
-    // a pointer click on the active object of that name (its pointer handlers, or a Button), then a frame
-    public static bool Click(string name)
+    // the N-th active object of that name (from 1), in the order tree prints them
+    public static GameObject Find(string name, int index)
     {
-        GameObject go = GameObject.Find(name);
-        if (go == null)
+        foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
         {
-            return false;
+            if (go.name == name && --index == 0)
+            {
+                return go;
+            }
         }
+        return null;
+    }
+
+    // a click as Unity's input module gives it: a press, a release and a click on that object, through its pointer handlers or a Button, then a frame
+    public static void Click(GameObject go)
+    {
+        Hold(go, 0);
+    }
+
+    // a press held for that many frames before the release and the click
+    public static void Hold(GameObject go, int frames)
+    {
         PointerEventData data = new PointerEventData(EventSystem.current);
         data.position = Camera.main != null ? (Vector2)Camera.main.WorldToScreenPoint(go.transform.position) : Vector2.zero;
+        ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
+        PlayerLoop.Frames(frames);
+        ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
         ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
         PlayerLoop.Frame();
-        return true;
+    }
+
+    // a drag: begun on one object, dragged, dropped on another (or, with none, let go at a screen point), ended, then a frame
+    public static void Drag(GameObject source, GameObject target, Vector2 point)
+    {
+        PointerEventData data = new PointerEventData(EventSystem.current);
+        ExecuteEvents.Execute(source, data, ExecuteEvents.beginDragHandler);
+        if (target == null)
+        {
+            Input.Move(point);
+        }
+        ExecuteEvents.Execute(source, data, ExecuteEvents.dragHandler);
+        ExecuteEvents.Execute(target, data, ExecuteEvents.dropHandler);
+        ExecuteEvents.Execute(source, data, ExecuteEvents.endDragHandler);
+        PlayerLoop.Frame();
     }
 
     private static void Type(string name, string text)
@@ -131,24 +181,13 @@ public static class Program
         Console.WriteLine("scene " + Application.loadedLevelName);
         foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
         {
-            if (go.transform.parent == null)
+            int depth = 0;
+            for (Transform p = go.transform.parent; p != null; p = p.parent)
             {
-                Print(go.transform, 0);
+                depth++;
             }
-        }
-    }
-
-    private static void Print(Transform t, int depth)
-    {
-        if (!t.gameObject.activeInHierarchy)
-        {
-            return;
-        }
-        Text text = t.GetComponent<Text>();
-        Console.WriteLine(new string(' ', depth * 2) + t.name + (text != null && text.text.Length > 0 ? " \"" + text.text.Replace("\n", "\\n") + "\"" : string.Empty));
-        foreach (Transform child in t)
-        {
-            Print(child, depth + 1);
+            Text text = go.GetComponent<Text>();
+            Console.WriteLine(new string(' ', depth * 2) + go.name + (text != null && text.text.Length > 0 ? " \"" + text.text.Replace("\n", "\\n") + "\"" : string.Empty));
         }
     }
 }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Game.Tests
@@ -106,7 +105,7 @@ namespace Game.Tests
             Assert.Equal("哥布林", monsters.chaName.text);
 
             MainUIBaikeChaBtt chief = Object.FindObjectsOfType<MainUIBaikeChaBtt>().First(b => b.hero != null && b.hero.charactorName == "GoblinChief");
-            ExecuteEvents.Execute(chief.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            Program.Click(chief.gameObject);
             Assert.Equal("哥布林首领", monsters.chaName.text);
             Assert.Equal("5", monsters.level.text);
             Assert.Equal("970", monsters.maxHp.text);

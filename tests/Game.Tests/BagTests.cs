@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -270,13 +269,7 @@ namespace Game.Tests
             GameRun.Click("BagBtt");
             Assert.Equal(FBattleState.OptBag, FBattleManager.instance.state);
 
-            GameObject slot = GameObject.Find("BagSlot1");
-            PointerEventData drag = new PointerEventData(EventSystem.current);
-            ExecuteEvents.Execute(slot, drag, ExecuteEvents.beginDragHandler);
-            Input.Move(new Vector2(Screen.width / 2, Screen.height / 2));
-            ExecuteEvents.Execute(slot, drag, ExecuteEvents.dragHandler);
-            ExecuteEvents.Execute(slot, drag, ExecuteEvents.endDragHandler);
-            PlayerLoop.Frame();
+            Program.Run("drag BagSlot1 " + Screen.width / 2 + " " + Screen.height / 2);
 
             Assert.Null(bag.items[0]);
             BaseItem thrown = Assert.Single(FBattleManager.instance.allDropItems);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Syrivel.Utils;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -27,8 +26,7 @@ namespace Game.Tests
 
         private static void Click(Component target)
         {
-            ExecuteEvents.Execute(target.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-            PlayerLoop.Frame();
+            Program.Click(target.gameObject);
         }
 
         private static void Tap(Vector3 world)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Game.Tests
@@ -173,10 +172,7 @@ namespace Game.Tests
             long gold = GameManager.archive.GetGold();
 
             UnityEngine.Random.InitState(3);
-            GameObject ok = GameObject.Find("UpStarOkBtt");
-            ExecuteEvents.Execute(ok, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
-            PlayerLoop.Frames(150);
-            ExecuteEvents.Execute(ok, new PointerEventData(EventSystem.current), ExecuteEvents.pointerUpHandler);
+            Program.Run("hold UpStarOkBtt 150");
 
             int tries = GameManager.archive.otherData.record.upStar;
             Assert.Equal(5, sword.starCount);

@@ -3,7 +3,6 @@ using System.IO;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -74,29 +73,26 @@ namespace Game.Tests
             PlayerLoop.Frames(90);
         }
 
-        // a drag as the player makes it: begun on one object, dragged, dropped on another, ended, then a frame
+        // the host's drag from one object onto another
         public static void Drag(GameObject source, GameObject target)
         {
-            PointerEventData data = new PointerEventData(EventSystem.current);
-            ExecuteEvents.Execute(source, data, ExecuteEvents.beginDragHandler);
-            ExecuteEvents.Execute(source, data, ExecuteEvents.dragHandler);
-            ExecuteEvents.Execute(target, data, ExecuteEvents.dropHandler);
-            ExecuteEvents.Execute(source, data, ExecuteEvents.endDragHandler);
-            PlayerLoop.Frame();
+            Program.Drag(source, target, Vector2.zero);
         }
 
         public static void Drag(string from, string to)
         {
-            Drag(GameObject.Find(from), GameObject.Find(to));
+            Drag(Program.Find(from, 1), Program.Find(to, 1));
         }
 
-        // the host's click on the active object of that name
-        public static void Click(string name)
+        // the host's click on the N-th active object of that name
+        public static void Click(string name, int index = 1)
         {
-            if (!Program.Click(name))
+            GameObject go = Program.Find(name, index);
+            if (go == null)
             {
                 throw new InvalidOperationException("no active object " + name);
             }
+            Program.Click(go);
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -37,8 +36,7 @@ namespace Game.Tests
 
         static void ClickOn(Component c)
         {
-            ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-            PlayerLoop.Frame();
+            Program.Click(c.gameObject);
         }
 
         // picks a bag item and presses the use button of its card

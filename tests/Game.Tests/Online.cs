@@ -6,7 +6,6 @@ using System.Net.Sockets;
 using System.Text.Json.Nodes;
 using GameServer;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -189,8 +188,7 @@ namespace Game.Tests
 
         public static void Click(GameObject go)
         {
-            ExecuteEvents.ExecuteHierarchy(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-            PlayerLoop.Frame();
+            Program.Click(go);
         }
 
         public static void Type(string name, string text)

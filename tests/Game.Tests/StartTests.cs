@@ -36,6 +36,7 @@ namespace Game.Tests
             }
             Assert.Equal("main", Application.loadedLevelName);
             Assert.True(GameManager.archive.otherData.finishGuid);
+            Assert.Contains(GameManager.archive.maps, m => m.mapName == "level1" && m.finishCount == 1);
             string bag = string.Join(",", GameManager.archive.bag.items.ConvertAll(i => i == null ? "-" : i.itemName + i.GetRarity()));
             long gold = GameManager.archive.GetGold();
             Program.Run("quit");
