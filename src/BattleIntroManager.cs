@@ -109,7 +109,7 @@ public class BattleIntroManager : MonoBehaviour {
 						BattleIntroUIRoot.instance.pskillList.currentPSkillBtt.pSkill.skillPoint = Camera.main.ScreenToWorldPoint( Input.mousePosition );
 						BattleIntroUIRoot.instance.pskillList.currentPSkillBtt.pSkill.Active();
 						firstPskillTip.Hide();
-						CancelInvoke("ShowPSkillTip");
+						CancelInvoke("ShowFirstPSkillTip");
 					}
 				}
 			}
@@ -350,6 +350,7 @@ public class BattleIntroManager : MonoBehaviour {
 		status = IntroStepStatus.BossBattle;
 
         firstHero.Speek(LanguageUtil.GetUIValue(secondPSkillSpellTipKey), 4);
+		Invoke("ShowSecondSpellPSkillTip", 3.5f);
 		Invoke("DoBossReady", 4.5f);
 	}
 

@@ -222,9 +222,14 @@ public class FUIRoot : MonoBehaviour {
             UIItemManager.instance.HideAllItemInfo();
         }
 
-        // On a first clear with a skull wave the skull popup comes first; its AfterHide then shows
-        // the victory panel.
-        if(FBattleManager.instance.mapData != null && FBattleManager.instance.mapData.firstFinish &&
+        // On a first clear the unlocked hero, then the unlocked player skill, then the skull wave
+        // come first; the last one's AfterHide shows the victory panel.
+        MapModeData mapData = FBattleManager.instance.mapData;
+        if(mapData != null && mapData.firstFinish && HeroResourceManager.GetHero(mapData.unLockHero) != null) {
+            ShowUnLockHeroPanel();
+        } else if(mapData != null && mapData.firstFinish && PlayerSkillResourceManager.GetSkill(mapData.unlockPSkill) != null) {
+            ShowUnLockPSkillPanel();
+        } else if(FBattleManager.instance.mapData != null && FBattleManager.instance.mapData.firstFinish &&
                 FBattleManager.instance.waveManager.normalMapWave.noSkull == false) {
             unlockSkullPanel.Show();
         } else {

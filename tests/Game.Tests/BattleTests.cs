@@ -415,8 +415,12 @@ namespace Game.Tests
             long diamond = GameManager.archive.GetDiamond();
             GameRun.FramesUntil(() => FBattleManager.instance.gameIsOver, 3000);
             Assert.Equal(FBattleResultType.Win, FBattleManager.instance.battleResult);
+            GameRun.FramesUntil(() => Shown("UnlockHeroPanel"));
+            Assert.Equal("Rachel", GameObject.Find("UnlockHeroName").GetComponent<Text>().text);
             GameRun.FramesUntil(() => Shown("UnlockSkullPanel"));
+            Assert.False(Shown("UnlockPSkillPanel"));
             GameRun.FramesUntil(() => Shown("VictoryPanel"));
+            Assert.Contains("Rachel", GameManager.archive.tip.heros);
 
             MapTipEntity tip = MapsInfoConfig.GetMapTipEntity("level1");
             Assert.Equal("+" + tip.finishGold, GameObject.Find("VictoryGold").GetComponent<Text>().text);
@@ -431,6 +435,19 @@ namespace Game.Tests
             GameRun.Click("MapBtt");
             PlayerLoop.Frames(10);
             Assert.True(Shown("Level2Btt"));
+
+            Assert.DoesNotContain("Heal", GameManager.archive.tip.pSkills);
+            GameRun.Click("Level2Btt");
+            // the mission panel keeps the heroes of the last battle
+            PickAndGo(new string[0]);
+            GameRun.FramesUntil(() => Shown("JumpBtt"));
+            GameRun.Click("JumpBtt");
+            GameRun.FramesUntil(() => FBattleManager.instance.gameIsOver, 6000);
+            GameRun.FramesUntil(() => Shown("UnlockPSkillPanel"));
+            GameRun.FramesUntil(() => Shown("UnlockSkullPanel"));
+            GameRun.FramesUntil(() => Shown("VictoryPanel"));
+            Assert.True(GameManager.archive.GetPskill("Heal").locked);
+            Assert.Contains("Heal", GameManager.archive.tip.pSkills);
             Assert.Empty(PlayerLoop.exceptions);
         }
 

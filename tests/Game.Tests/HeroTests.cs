@@ -454,14 +454,16 @@ namespace Game.Tests
         [Fact]
         public void PetCardOfAMapUnlocksOnceTheMapIsCleared()
         {
-            Enter(a => a.maps.Add(new MapLevelEntity("level1") { normal = true }));
-            MainUIPetCard card = MainUIPetPanel.instance.panelRoot.GetComponentInChildren<MainUIPetCard>(true);
-            card.needLevelName = "level1";
-            card.needBuyDiamond = 100000;
-
+            Enter(null);
             GameRun.Click("PetBtt");
-            Assert.Contains("Fox", GameManager.archive.pets);
-            Assert.True(Active("FoxUseBtt"));
+            Assert.True(Active("WolfLockIcon"));
+            GameRun.Click("PetClose");
+
+            GameManager.archive.FinishMap("level1", MapMode.Normal);
+            GameRun.Click("PetBtt");
+            Assert.Equal(new[] { "Wolf" }, GameManager.archive.pets);
+            Assert.True(Active("WolfUseBtt"));
+            Assert.True(Active("FoxLockIcon"));
         }
     }
 }

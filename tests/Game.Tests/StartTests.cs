@@ -33,6 +33,11 @@ namespace Game.Tests
                     break;
                 }
                 Program.Run(line);
+                if (line == "click IntroPSkillBtt2")
+                {
+                    // Heal, offered when the chief is called, is cast
+                    Assert.True(UnityEngine.Object.FindObjectOfType<BattleIntroManager>().pSkills[1].LeftCd() > 0);
+                }
             }
             Assert.Equal("main", Application.loadedLevelName);
             Assert.True(GameManager.archive.otherData.finishGuid);
