@@ -65,7 +65,11 @@ namespace Game.Tests
         public void ListPagesFourAtATimeWithProgressFromTheArchiveAndItsCounters()
         {
             SignInTests.EnterMainAfterGuide();
-            GameManager.archive.cj.BuyExp(1, 2);
+            GameRun.Click("ShopBtt");
+            GameRun.Click("ResourceShopTabBtt");
+            GameRun.Click("BuyExpDrugBtt");
+            GameRun.Click("ResourceBuyAddBtt");
+            GameRun.Click("ResourceBuyOkBtt");
             GameManager.archive.cj.killCount = 37;
             GameManager.archive.cj.avalonShieldCount = 4;
             GameRun.Click("BaikeBtt");

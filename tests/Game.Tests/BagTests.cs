@@ -77,6 +77,7 @@ namespace Game.Tests
             sword.starCount = 2;
             sword.slots = new List<string> { "RubyGem", null };
             GameManager.archive.bag.SetItem(0, sword);
+            GameManager.archive.bag.SetItem(2, Item("IronSword"));
             GameRun.Click("HeroBtt");
             GameRun.Click("HeroEquipmentTabBtt");
 
@@ -95,6 +96,11 @@ namespace Game.Tests
             Assert.Contains(PropertyUtil.GetPropertyShowValue(PropertyType.AttackPower, 5), rows);
             Assert.True(card.line2.gameObject.activeSelf);
             Assert.Equal(sword.itemPre.itemDrop.suit.GetPrefix(), card.suitName.text);
+
+            // a 0-star sword: no star on its card or its slot
+            GameRun.Click("BagSlot3");
+            Assert.False(card.star1.activeInHierarchy);
+            Assert.False(GameObject.Find("BagSlot3").GetComponent<UIBagItemBtt>().star1.activeInHierarchy);
             Assert.Empty(PlayerLoop.exceptions);
         }
 

@@ -98,6 +98,7 @@ namespace Game.Tests
             Assert.Equal(1, rachel.skills[0].level);
             Assert.True(Panel.heroList.heroBtts[2].lockedIcon.gameObject.activeSelf);
             Assert.Equal("Crow", Panel.currentHero.heroName);
+            Assert.Equal(new[] { true, false, false }, Panel.heroList.heroBtts.Select(b => b.lightBorder.activeSelf));
             Assert.Empty(PlayerLoop.exceptions);
         }
 
