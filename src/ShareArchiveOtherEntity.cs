@@ -20,6 +20,7 @@ public class ShareArchiveOtherEntity : BaseEntity
 	public bool globalBgMusicMute;
 	public bool globalSoundMute;
 	public bool noNumbers;
+	public bool autoRestar;
 	public int petStatus;
 	public bool cheat;
 	public List<string> unLockedHeros = new List<string>();
@@ -47,6 +48,7 @@ public class ShareArchiveOtherEntity : BaseEntity
 		globalBgMusicMute = oldArchive.otherData.globalBgMusicMute;
 		globalSoundMute = oldArchive.otherData.globalSoundMute;
 		noNumbers = oldArchive.otherData.noNumbers;
+		autoRestar = oldArchive.otherData.autoRestar;
 		// Cleared first so repeated calls do not build up duplicates.
 		unLockedHeros.Clear();
 		for (int i = 0; i < oldArchive.heros.Count; i++)
@@ -87,6 +89,7 @@ public class ShareArchiveOtherEntity : BaseEntity
 		oldArchive.otherData.globalBgMusicMute = globalBgMusicMute;
 		oldArchive.otherData.globalSoundMute = globalSoundMute;
 		oldArchive.otherData.noNumbers = noNumbers;
+		oldArchive.otherData.autoRestar = autoRestar;
 		for (int i = 0; i < unLockedHeros.Count; i++)
 		{
 			for (int j = 0; j < oldArchive.heros.Count; j++)

@@ -22,6 +22,7 @@ public class SubArchiveEntity : BaseEntity
     public List<MapLevelEntity> maps = new List<MapLevelEntity>(); //记录达到每关最高层数
     public List<string> lastHeros = new List<string>(); //上次选择的英雄
     public List<string> lastPSkills = new List<string>(); //上次选择的技能
+    public TipEntity tip = new TipEntity();
 
     public SubArchiveOtherEntity otherData = new SubArchiveOtherEntity();
 
@@ -39,6 +40,7 @@ public class SubArchiveEntity : BaseEntity
         maps = oldArchive.maps;
         lastHeros = oldArchive.lastHeros;
         lastPSkills = oldArchive.lastPSkills;
+        tip = oldArchive.tip;
         deviceId = oldArchive.deviceId;
         otherData.InitByOldArchive(oldArchive);
     }
@@ -55,6 +57,7 @@ public class SubArchiveEntity : BaseEntity
         oldArchive.maps = maps;
         oldArchive.lastHeros = lastHeros;
         oldArchive.lastPSkills = lastPSkills;
+        oldArchive.tip = tip;
         oldArchive.deviceId = deviceId;
         otherData.InitOldArchive(ref oldArchive);
     }

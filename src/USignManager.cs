@@ -180,7 +180,7 @@ public class USignManager : MonoBehaviour {
 		/// 今天是否签过到了
 		/// </summary>
 		public bool IsSigned () {
-				// Only meaningful after Init has set dayIndex.
+				Init ();
 				return GameManager.archive.otherData.signData.signs [dayIndex] == 1;
 		}
 }

@@ -248,6 +248,8 @@ namespace Game.Tests
             a.lastHeros.Add("Crow");
             a.lastPSkills.Add("Flash");
             a.pets.Add("Fox");
+            a.tip.AddHero("Rachel");
+            a.tip.AddPSkill("Heal");
             a.FinishMap("level1", MapMode.Normal);
             a.GetHero("Avalon").level = 3;
             a.store.AddItem(new ItemEntity(ItemResourceManager.GetItem("IronOre")));
@@ -270,6 +272,7 @@ namespace Game.Tests
             o.globalBgMusicMute = true;
             o.globalSoundMute = true;
             o.noNumbers = true;
+            o.autoRestar = true;
             o.petStatus = 2;
             o.Buy(1);
             string json = JsonUtil.SerializeObject(a);

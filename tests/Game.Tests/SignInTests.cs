@@ -88,6 +88,9 @@ namespace Game.Tests
             Assert.Null(GameObject.Find("SignBttLight"));
             ReloadMain();
             Assert.Null(GameObject.Find("SignPanel"));
+            signData.lastSignTime = DaysAgo(1);
+            ReloadMain();
+            Assert.NotNull(GameObject.Find("SignPanel"));
 
             GameManager.archive.maps.Add(new MapLevelEntity("level1") { normal = true });
             ReloadMain();
