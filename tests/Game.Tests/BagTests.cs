@@ -17,10 +17,14 @@ namespace Game.Tests
             PlayerLoop.Frames(30);
         }
 
-        // a map battle with Avalon, entered as the mission panel's GoBattle enters it
-        private static void ToBattle()
+        // a map battle with Avalon, entered as the mission panel's GoBattle enters it, after the player's steps in the main menu
+        private static void ToBattle(System.Action inMain = null)
         {
             GameRun.EnterMain();
+            if (inMain != null)
+            {
+                inMain();
+            }
             GameManager.mapName = "level1";
             GameManager.allianceHeros = new List<HeroEntity> { GameManager.archive.GetHero("Avalon") };
             GameManager.allianceSkills = new List<PlayerSkillEntity>();
@@ -241,6 +245,45 @@ namespace Game.Tests
             Assert.Equal(2, GameManager.archive.otherData.petStatus);
             GameRun.Click("AutoDecomposeToggle");
             Assert.Equal(0, GameManager.archive.otherData.petStatus);
+            Assert.Empty(PlayerLoop.exceptions);
+        }
+
+        [Fact]
+        public void PetInABattleSellsOrBreaksDownTheEquipmentItPicksUpAndKeepsTheRest()
+        {
+            ToBattle(() =>
+            {
+                GameManager.archive.pets.Add("Wolf");
+                GameRun.Click("PetBtt");
+                GameRun.Click("WolfUseBtt");
+                GameRun.Click("PetClose");
+                GameManager.archive.bag.SetItem(1, Item("IronSword", RarityType.Fine));
+                GameManager.archive.bag.SetItem(2, Item("IronSword"));
+                GameRun.Click("HeroBtt");
+                GameRun.Click("HeroEquipmentTabBtt");
+                GameRun.Click("HeroBagSortBtt");
+                GameRun.Click("SellCommon");
+                GameRun.Click("AutoSellToggle");
+            });
+            BagEntity bag = GameManager.archive.bag;
+            ItemEntity common = bag.items[0], fine = bag.items[1];
+            GameRun.FramesUntil(() => Object.FindObjectOfType<PetAI>() != null);
+            long gold = GameManager.archive.GetGold();
+            GameRun.Click("BagBtt");
+            Program.Run("drag BagSlot1 200 200");
+            Program.Run("drag BagSlot2 300 150");
+            GameRun.FramesUntil(() => FBattleManager.instance.allDropItems.Count == 0);
+
+            Assert.Equal(gold + common.cost, GameManager.archive.GetGold());
+            Assert.Equal(new[] { RarityType.Fine, RarityType.Common }, bag.items.Where(i => i != null && i.itemName == "IronSword").Select(i => i.GetRarity()));
+
+            GameManager.archive.otherData.petStatus = 2;
+            gold = GameManager.archive.GetGold();
+            Program.Run("drag BagSlot3 200 200");
+            GameRun.FramesUntil(() => FBattleManager.instance.allDropItems.Count == 0);
+            Assert.Equal(new[] { RarityType.Fine }, bag.items.Where(i => i != null && i.itemName == "IronSword").Select(i => i.GetRarity()));
+            Assert.Equal(1, GameManager.archive.otherData.record.decompose);
+            Assert.True(GameManager.archive.GetGold() < gold);
             Assert.Empty(PlayerLoop.exceptions);
         }
 
