@@ -225,12 +225,12 @@ public class FUIRoot : MonoBehaviour {
         // On a first clear the unlocked hero, then the unlocked player skill, then the skull wave
         // come first; the last one's AfterHide shows the victory panel.
         MapModeData mapData = FBattleManager.instance.mapData;
-        if(mapData != null && mapData.firstFinish && HeroResourceManager.GetHero(mapData.unLockHero) != null) {
+        bool firstFinish = mapData != null && mapData.firstFinish;
+        if(firstFinish && HeroResourceManager.GetHero(mapData.unLockHero) != null) {
             ShowUnLockHeroPanel();
-        } else if(mapData != null && mapData.firstFinish && PlayerSkillResourceManager.GetSkill(mapData.unlockPSkill) != null) {
+        } else if(firstFinish && PlayerSkillResourceManager.GetSkill(mapData.unlockPSkill) != null) {
             ShowUnLockPSkillPanel();
-        } else if(FBattleManager.instance.mapData != null && FBattleManager.instance.mapData.firstFinish &&
-                FBattleManager.instance.waveManager.normalMapWave.noSkull == false) {
+        } else if(firstFinish && FBattleManager.instance.waveManager.normalMapWave.noSkull == false) {
             unlockSkullPanel.Show();
         } else {
             VictoryPanel.instance.Show();
