@@ -103,22 +103,22 @@ public class AvatarEffectExecutor : AbstractEffectExecutor {
                 // three quadrants in turn.
                 Vector2 pos = new Vector2(xdis * ySign, xSign * ydis) + (Vector2)cha.transform.position;
                 GridNode node = MapGridFactory.instance.GetNode(pos);
-                if (node.walkable) {
+                if (node != null && node.walkable) {
                     // A walkable pick flips xSign, so the next clone lands on the other side.
                     xSign = xSign * -1;
                 } else {
                     pos = new Vector2(xdis * ySign, -xSign * ydis) + (Vector2)cha.transform.position;
                     node = MapGridFactory.instance.GetNode(pos);
-                    if (!node.walkable) {
+                    if (node == null || !node.walkable) {
                         pos = new Vector2(-xdis * ySign, xSign * ydis) + (Vector2)cha.transform.position;
                         node = MapGridFactory.instance.GetNode(pos);
-                        if (node.walkable) {
+                        if (node != null && node.walkable) {
                             ySign = ySign * -1;
                             xSign = xSign * -1;
                         } else {
                             pos = new Vector2(-xdis * ySign, -xSign * ydis) + (Vector2)cha.transform.position;
                             node = MapGridFactory.instance.GetNode(pos);
-                            if (node.walkable) {
+                            if (node != null && node.walkable) {
                                 ySign = ySign * -1;
                             }
 
