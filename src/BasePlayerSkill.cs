@@ -316,7 +316,8 @@ public class BasePlayerSkill : ABasePlayerSkill
                 {
                     // The tip for target skills sits at the first target's head.
                     BaseCharactor target = (BaseCharactor)GameScriptManager.instance.GetScript(data.ids[0]);
-                    p = target.headPoint.position;
+                    if (target != null)
+                        p = target.headPoint.position;
                 }
                 TextTipUtil.instance.Show(p, alias, tipColor, tipFontSize);
             }
