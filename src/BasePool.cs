@@ -48,5 +48,6 @@ public class BasePool<T> where T : PoolObject {
                 GameObject.Destroy(_pool[i].gameObject);
             }
         }
+        _pool.Clear();
     }
 }
