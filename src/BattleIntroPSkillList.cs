@@ -60,7 +60,7 @@ public class BattleIntroPSkillList : MonoBehaviour {
 		// Choosing a hero clears the skill selection.
 		if( currentPSkillBtt != null && HeroController.instance != null && HeroController.instance.currentHero != null ){
 			currentPSkillBtt.CancelSelect();
-			currentPSkillBtt = null;
+			_currentPSkillBtt = null;
 		}
 	}
 }

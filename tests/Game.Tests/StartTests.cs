@@ -33,6 +33,12 @@ namespace Game.Tests
                     break;
                 }
                 Program.Run(line);
+                if (line == "click IntroHeroBtt1")
+                {
+                    // the hero picked while Fireball waits for its point is kept, and the skill let go
+                    Assert.NotNull(HeroController.instance.currentHero);
+                    Assert.Null(UnityEngine.Object.FindObjectOfType<BattleIntroPSkillList>().currentPSkillBtt);
+                }
                 if (line == "click IntroPSkillBtt2")
                 {
                     // Heal, offered when the chief is called, is cast
