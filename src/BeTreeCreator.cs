@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Xml;
 using System.Reflection;
+using System.Globalization;
 
 //树结点创建工具
 public class BeTreeCreator
@@ -321,13 +322,13 @@ public class BeTreeCreator
                         // Vectors are written as comma-separated components, for example "1,2" or
                         // "1,2,3".
                         string[] nums = args[count].Split(',');
-                        Vector2 v = new Vector2(float.Parse(nums[0]), float.Parse(nums[1]));
+                        Vector2 v = new Vector2(float.Parse(nums[0], CultureInfo.InvariantCulture), float.Parse(nums[1], CultureInfo.InvariantCulture));
                         ret[count] = v;
                     }
                     else if (type == typeof(Vector3))
                     {
                         string[] nums = args[count].Split(',');
-                        Vector3 v = new Vector3(float.Parse(nums[0]), float.Parse(nums[1]), float.Parse(nums[2]));
+                        Vector3 v = new Vector3(float.Parse(nums[0], CultureInfo.InvariantCulture), float.Parse(nums[1], CultureInfo.InvariantCulture), float.Parse(nums[2], CultureInfo.InvariantCulture));
                         ret[count] = v;
                     }
                     else if (type == typeof(bool))
@@ -344,11 +345,11 @@ public class BeTreeCreator
                     }
                     else if (type == typeof(float))
                     {
-                        ret[count] = float.Parse(args[count]);
+                        ret[count] = float.Parse(args[count], CultureInfo.InvariantCulture);
                     }
                     else if (type == typeof(double))
                     {
-                        ret[count] = double.Parse(args[count]);
+                        ret[count] = double.Parse(args[count], CultureInfo.InvariantCulture);
                     }
                     else if (type == typeof(long))
                     {
@@ -381,7 +382,7 @@ public class BeTreeCreator
                     for (int i = count; i < args.Length; i++)
                     {
                         string[] nums = args[i].Split(',');
-                        Vector2 v = new Vector2(float.Parse(nums[0]), float.Parse(nums[1]));
+                        Vector2 v = new Vector2(float.Parse(nums[0], CultureInfo.InvariantCulture), float.Parse(nums[1], CultureInfo.InvariantCulture));
                         vectorArr[i - count] = v;
                     }
                     ret[count] = vectorArr;
@@ -392,7 +393,7 @@ public class BeTreeCreator
                     for (int i = count; i < args.Length; i++)
                     {
                         string[] nums = args[i].Split(',');
-                        Vector3 v = new Vector3(float.Parse(nums[0]), float.Parse(nums[1]), float.Parse(nums[2]));
+                        Vector3 v = new Vector3(float.Parse(nums[0], CultureInfo.InvariantCulture), float.Parse(nums[1], CultureInfo.InvariantCulture), float.Parse(nums[2], CultureInfo.InvariantCulture));
                         vectorArr[i - count] = v;
                     }
                     ret[count] = vectorArr;
@@ -429,7 +430,7 @@ public class BeTreeCreator
                     float[] floatArr = new float[lenArr];
                     for (int i = count; i < args.Length; i++)
                     {
-                        floatArr[i - count] = float.Parse(args[i]);
+                        floatArr[i - count] = float.Parse(args[i], CultureInfo.InvariantCulture);
                     }
                     ret[count] = floatArr;
                 }
@@ -438,7 +439,7 @@ public class BeTreeCreator
                     double[] doubleArr = new double[lenArr];
                     for (int i = count; i < args.Length; i++)
                     {
-                        doubleArr[i - count] = double.Parse(args[i]);
+                        doubleArr[i - count] = double.Parse(args[i], CultureInfo.InvariantCulture);
                     }
                     ret[count] = doubleArr;
                 }
