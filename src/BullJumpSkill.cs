@@ -88,8 +88,11 @@ public class BullJumpSkill : ACDChaSkill
 
     void FinishCallPig(bool result)
     {
-        // The pigs are spawned even if the summon animation failed, because `result` is ignored.
-        StartCoroutine("DoCallPig");
+        // The pigs are spawned only if the summon animation finished successfully.
+        if (result)
+        {
+            StartCoroutine("DoCallPig");
+        }
     }
 
     IEnumerator DoCallPig()
