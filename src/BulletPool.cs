@@ -44,5 +44,6 @@ public class BulletPool {
                 GameObject.Destroy(_pool[i].gameObject);
             }
         }
+        _pool.Clear();
     }
 }
