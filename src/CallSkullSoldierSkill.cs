@@ -104,8 +104,8 @@ public class CallSkullSoldierSkill : ACDChaSkill {
 
 				UnityEngine.Vector3 pos = UnityEngine.Vector3.zero;
 
-				// Retries until a walkable node lies within birthSize of the target; loops without
-				// end if there is none.
+				// Retries until a walkable node lies within birthSize of the target; after a miss it
+				// waits a frame before trying again.
 				while (true) {
 
 					pos = new Vector3 (UnityEngine.Random.Range (-birthSize.x, birthSize.x), UnityEngine.Random.Range (-birthSize.y, birthSize.y), 0) + target.transform.position;
@@ -115,6 +115,8 @@ public class CallSkullSoldierSkill : ACDChaSkill {
 					if (node != null && node.walkable) {
 						break;
 					}
+
+					yield return null;
 				}
 
 
