@@ -829,7 +829,7 @@ public class ChaAI : MonoBehaviour {
 						
 						//第一种情况 检索自己左边是否空
 						GridNode node = newPosition.GetReadyNode(this.cha);
-						if(node.walkable)
+						if(null != node && node.walkable)
 						{
 							minDis = dis;
 							bestPosition = eners[i].ai.battlePositions[targetIndex];
