@@ -35,16 +35,16 @@ public class CharacterLengthCheck : MonoBehaviour {
             }
             else if (limit > 0 && !LengthIsValid(text.text, limit))
             {
-                byte[] bytes = System.Text.Encoding.Default.GetBytes(text.text);
-                byte[] newBytes = new byte[limit];
-                for (int i = 0; i < newBytes.Length; i++)
+                string cut = text.text;
+                while (cut.Length > 0 && !LengthIsValid(cut, limit))
                 {
-                    if (bytes.Length > i)
-                    {
-                        newBytes[i] = bytes[i];
-                    }
+                    cut = cut.Substring(0, cut.Length - 1);
                 }
-                text.text = System.Text.Encoding.Default.GetString(newBytes);
+                if (cut.Length > 0 && char.IsHighSurrogate(cut[cut.Length - 1]))
+                {
+                    cut = cut.Substring(0, cut.Length - 1);
+                }
+                text.text = cut;
                 if (validInfo != null)
                 {
                     validInfo.text = limitTip;
