@@ -100,7 +100,9 @@ public class CharactorItemManager : MonoBehaviour
             if (items[index] != null)
             {
                 // The previous item in the slot is removed before being overwritten.
-                items[index].RemoveSelf();
+                BaseItem oldItem = items[index];
+                OnRemoveItem(oldItem);
+                oldItem.RemoveSelf();
             }
             items[index] = item;
             WrapItem(item);
@@ -129,17 +131,18 @@ public class CharactorItemManager : MonoBehaviour
             if (suits.ContainsKey(item.itemDrop.suit.suitName))
             {
                 // A suit is dropped only when this was its last item.
-                if (suits[item.itemDrop.suit.suitName].items.Count == 1)
+                SuitItem suit = suits[item.itemDrop.suit.suitName];
+                suit.RemoveItem(item);
+                if (suit.items.Count == 0)
                 {
-                    SuitItem suit = suits[item.itemDrop.suit.suitName];
                     suits.Remove(item.itemDrop.suit.suitName);
-                    suit.RemoveItem(item);
                 }
             }
         }
-        if (items.Contains(item))
+        int slot = GetIndex(item);
+        if (slot >= 0)
         {
-            items.Remove(item);
+            items[slot] = null;
         }
     }
 
