@@ -211,7 +211,7 @@ public class CloudFactory
         // The cap is a fixed 8 and does not read poolSize.
         if (this.pool.Count > 8)
         {
-            GameObject.Destroy(cloud);  //要将组件销毁，不然有很多得不到释放
+            GameObject.Destroy(cloud.gameObject);  //要将组件销毁，不然有很多得不到释放
         }
         else
         {
