@@ -77,11 +77,12 @@ public class CrazyRamSkill : ACDChaSkill
             if (this._isReadying)
             {
                 // If the unit is stunned or dies while winding up, the pending BeginRam is
-                // cancelled and AI and speed are restored, though forbidControl stays as it is.
+                // cancelled and AI, speed and forbidControl are restored.
                 if (!this.cha.controllable || cha.dead)
                 {
                     this.CancelInvoke("BeginRam");
                     this.cha.ai.enable = true;
+                    this.cha.forbidControl = this._orignalFCValue;
                     this._isActive = false;
                     _smoke.emissionRate = 0f;
                     this._property.moveSpeedPercent = 0f;
