@@ -111,6 +111,7 @@ public class CureFollow : MonoBehaviour {
             if (realToPoint.y > fromP.y)
                 h = realToPoint.y - fromP.y + h;
             t = (Mathf.Abs(realToPoint.x - fromP.x) + Mathf.Abs(realToPoint.y - fromP.y) + h) * tFactor;
+            t = Mathf.Max(minT, t);
             // Initial vertical speed 2h/t; g is then solved so the arc ends exactly at the target
             // y after time t.
             speedY = 2 * h / t;
