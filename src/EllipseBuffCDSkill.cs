@@ -158,6 +158,10 @@ public class EllipseBuffCDSkill : ACDChaSkill
         for (int i = 0; i < targetIds.Length; i++)
         {
             BaseCharactor target = GameScriptManager.instance.GetScript(targetIds[i]) as BaseCharactor;
+            if (!CharactorUtil.IsValid(target))
+            {
+                continue;
+            }
             Hurt(target, levelDatas[level - 1].power);
 
             BaseBuff buff = Instantiate(buffPre) as BaseBuff;
