@@ -84,7 +84,7 @@ public class FHeroList : MonoBehaviour
                 FBattleManager.instance.SelectHero(currentHeroBtt.hero);
             }
         }
-        else
+        else if (FBattleManager.instance != null)
         {
             FBattleManager.instance.SelectHero(null);
         }
