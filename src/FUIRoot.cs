@@ -155,7 +155,7 @@ public class FUIRoot : MonoBehaviour {
     public void ToggleSetPanel() {
         // Cancels a pending Pause from an earlier toggle, so closing within 0.2s does not freeze
         // time after timeScale is reset to 1.
-        CancelInvoke();
+        CancelInvoke("Pause");
         bool active = setBtt.Toggle();
         if(active == false) {
             // Time must be restored before the battle state is reversed, or the resumed state
@@ -305,7 +305,7 @@ public class FUIRoot : MonoBehaviour {
         MapTipEntity tipEntity = MapsInfoConfig.GetMapTipEntity(GameManager.mapName);
         // The endless map costs one key item instead of stamina and gold, and returns here whether
         // or not it restarts.
-        if(tipEntity.type == MapType.ForEverFB) {
+        if(tipEntity != null && tipEntity.type == MapType.ForEverFB) {
             List<ItemEntity> items = GameManager.archive.bag.items;
             bool hasItem = false;
             for(int i=0; i<items.Count; i++) {
