@@ -138,7 +138,12 @@ public class FlashPSkill : ABasePlayerSkill {
 		int i = 0;
 		while(i < count){
 			if(allEnimies.Count > 0){			
-				BaseCharactor target = allEnimies[Random.Range(0,allEnimies.Count)];
+				int idx = Random.Range(0,allEnimies.Count);
+				BaseCharactor target = allEnimies[idx];
+				if(target == null || target.dead){
+					allEnimies.RemoveAt(idx);
+					continue;
+				}
 				EffectToCha(target);
 				if(target.dead){
 					allEnimies.Remove(target);
