@@ -101,6 +101,7 @@ public class FlyAxeSkill : ACDChaSkill {
         else
         {
             // The axe is thrown before the cooldown starts when no animation is played.
+            RecordDirectParam("DoActive", targetId);
             this.OnFinishSkill(true);
             this.SetLastSpellTime(Time.time);
         }
