@@ -50,7 +50,7 @@ public class FootPrintFactory
 
     /// <summary>
     /// Destroys only the prints that are idle in the pool. Prints still fading are not in the list.
-    /// The list itself is not cleared.
+    /// The list itself is cleared afterwards.
     /// </summary>
     public void ClearAll()
     {
@@ -60,5 +60,6 @@ public class FootPrintFactory
                 GameObject.Destroy(_pool[i].gameObject);
             }
         }
+        _pool.Clear();
     }
 }
