@@ -64,21 +64,21 @@ public class FriendsHelpPSkill : ABasePlayerSkill {
 			Vector2 pos = new Vector2(addX * xSgn,ySgn * addY) + (Vector2)skillPoint;
 			GridNode node = MapGridFactory.instance.GetNode(pos);		
 			
-			if(node.walkable){
+			if(node != null && node.walkable){
 				ySgn*=-1;
 			}else{
 				pos = new Vector2(addX * xSgn, - ySgn * addY) + (Vector2)skillPoint;
 				node = MapGridFactory.instance.GetNode(pos);
-				if(!node.walkable){
+				if(node == null || !node.walkable){
 					pos = new Vector2(-addX*xSgn,ySgn*addY) + (Vector2)skillPoint;
 					node = MapGridFactory.instance.GetNode(pos);
-					if(node.walkable){
+					if(node != null && node.walkable){
 						xSgn *= -1;
 						ySgn *= -1;
 					}else{
 						pos = new Vector2(-addX * xSgn, - ySgn * addY) + (Vector2)skillPoint;
 						node = MapGridFactory.instance.GetNode(pos);
-						if(node.walkable){
+						if(node != null && node.walkable){
 							xSgn *= -1;
 						}
 					}
