@@ -35,7 +35,7 @@ public class GameInitConfig : MonoBehaviour {
 			}
 			else{
 				if(!PlayerPrefs.HasKey(system_language_key)){
-					if(Application.systemLanguage==SystemLanguage.Chinese){
+					if(Application.systemLanguage==SystemLanguage.Chinese||Application.systemLanguage==SystemLanguage.ChineseSimplified||Application.systemLanguage==SystemLanguage.ChineseTraditional){
 						tempLanguage=LanguageType.中文简体;
 					}
 					else{
