@@ -404,14 +404,14 @@ public class GameLogin : MonoBehaviour
         LoginUserEntity guestUser = LoginTools.GetGuestInfo();
         tempUserName = guestUser.userName;
         tempPassword = guestUser.password;
-        // The server login runs in the background while the game opens on the local archive; only
-        // a missing sub archive triggers a fresh one.
+        // The server login runs in the background while the game opens on the local archive; a
+        // missing sub or share archive triggers a fresh one.
         GlobalLoginUtil.instance.AsyncLogin(tempUserName, tempPassword, guestUser.alias, true);
         localSubArchive = GameManager.GetLocalSubArchive();
         localShareArchive = GameManager.GetLocalShareArchive();
-        if (localSubArchive == null)
+        if (localSubArchive == null || localShareArchive == null)
         {
-            // A fresh archive is built when the sub archive is missing, even if a share archive
+            // A fresh archive is built when either half is missing, even if the other half
             // exists.
             CreateNewArchive();
         }
