@@ -513,8 +513,8 @@ public class GameManager : MonoBehaviour {
 			return;
 		}
 
+		string encodeArchiveStr = JsonUtil.SerializeObject (archive);
 		ThreadLoom.RunAsync (delegate() {
-			string encodeArchiveStr = JsonUtil.SerializeObject (archive);
 			ThreadLoom.QueueOnMainThread(delegate() {
 				string key = "standalone_archive_key";
 				PlayerPrefs.SetString (key, encodeArchiveStr);
