@@ -49,9 +49,14 @@ public class GameScriptManager : MonoBehaviour
         if (script is BaseCharactor)
         {
             BaseCharactor cha = (BaseCharactor)script;
-            // Dictionary.Add throws if a character registers twice under the same id; the die
-            // handler would also be subscribed again.
-            allChasMap.Add(script.id, cha);
+            // A character registered under an existing id replaces the previous entry.
+            BaseCharactor old;
+            if (allChasMap.TryGetValue(script.id, out old))
+            {
+                allChasList.Remove(old);
+                old.behaviour.OnDieEvent -= OnCharactorDie;
+            }
+            allChasMap[script.id] = cha;
             allChasList.Add(cha);
             cha.behaviour.OnDieEvent += OnCharactorDie;
         }
