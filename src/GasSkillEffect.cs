@@ -29,7 +29,7 @@ public class GasSkillEffect : EllipseContinueSkillEffect
     {
         if (_isActive)
         {
-            if (!_waitStop && Time.time - (_startTime + lifeTime) < stopDelay)
+            if (!_waitStop && Time.time > _startTime + lifeTime)
             {
                 Stop();
             }
