@@ -188,7 +188,8 @@ public class ItemInitUtil
 
     public static Sprite GetTypeIcon(ItemType type)
     {
-        // This reads the cache without loading it, so another accessor must have run first.
+        // This loads the cache first, so no other accessor needs to have run.
+        LoadInitSet();
         return _initSet.GetTypeIcon(type);
     }
 
