@@ -86,6 +86,9 @@ public class ItemResourceManager : MonoBehaviour
 			if (_allItems.Contains (_loadedItems [item.itemName])) {
 				_allItems.Remove (_loadedItems [item.itemName]);
 			}
+			if (_allItemsByItem.ContainsKey (_loadedItems [item.itemName].type)) {
+				_allItemsByItem [_loadedItems [item.itemName].type].Remove (_loadedItems [item.itemName]);
+			}
 			_loadedItems [item.itemName] = item;
 			_allItems.Add (item);
 			AddItemByItem (item);
