@@ -174,9 +174,10 @@ public class LoginUIServerPanel : MonoBehaviour {
                 else
                 {
                     // On later shows, re-selects the area button that matches
-                    // ServerManger.currentArea. Relies on currentArea and _cArea having been set
+                    // ServerManger.currentArea, if one is set. Relies on _cArea having been set
                     // by the first show.
-                    int num = ServerManger.instance.currentArea.num;
+                    AreaEntity currentArea = ServerManger.instance.currentArea;
+                    int num = currentArea != null ? currentArea.num : _cArea.num;
                     if (_cArea.num != num)
                     {
                         for (int j = 0; j < _allAreaBtts.Count; j++)
