@@ -82,12 +82,12 @@ public class MSignManager:MonoBehaviour {
 		DateTime start=GlobalUtil.ParsTime(GameManager.archive.otherData.signData.mBeginTime);
 		var result=now-start;
 		// After 30 days or more, the new cycle starts at the last multiple of 30. For example,
-		// with 47.5 days elapsed the index is 17, the start moves to 13 days ago, and all signs,
+		// with 47.5 days elapsed the index is 17, the start moves to 17 days ago, and all signs,
 		// claims and make-up counts clear.
 		if(result.TotalDays>=30){
 			//重置
 			_signIndex=(int)(result.TotalDays%30);
-			start=now.AddDays(_signIndex-30);
+			start=now.AddDays(-_signIndex);
 			GameManager.archive.otherData.signData.mBeginTime=GlobalUtil.FormateDateTime(start);
 			for(int i=0;i<GameManager.archive.otherData.signData.monthSigns.Length;i++){
 				GameManager.archive.otherData.signData.monthSigns[i]=0;
@@ -143,8 +143,8 @@ public class MSignManager:MonoBehaviour {
 	}
 	//确认补签
 	public void SureFixSign(int count){
-		// Diamonds are checked before signing, but they are charged even if a full bag blocks the
-		// item sign.
+		// Diamonds are checked before signing, and they are charged only for days actually
+		// signed.
 		int costDiamond=count*fixDiamondPerDay;
 		if(costDiamond>GameManager.archive.GetDiamond()){
 			FrameTip.instance.ShowMsg(LanguageUtil.GetUIValue(noDiamondTipKey),FrameTipIcon.Sad);
@@ -156,15 +156,18 @@ public class MSignManager:MonoBehaviour {
 		for(int i=0;i<_signIndex;i++){
 			if(nums<count){
 				if(GameManager.archive.otherData.signData.monthSigns[i]==0){
-					nums++;
 					Sign(i);
+					if(GameManager.archive.otherData.signData.monthSigns[i]==0){
+						break;
+					}
+					nums++;
 				}
 			}else{
 				break;
 			}
 		}
-		GameManager.archive.otherData.signData.hasFixedDayCount+=count;
-		GameManager.archive.AddDiamond(-costDiamond);
+		GameManager.archive.otherData.signData.hasFixedDayCount+=nums;
+		GameManager.archive.AddDiamond(-nums*fixDiamondPerDay);
 		if(OnRefreshEvent!=null){
 			OnRefreshEvent();
 		}
