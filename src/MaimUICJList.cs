@@ -67,11 +67,15 @@ public class MaimUICJList : MonoBehaviour
 		// Example: 9 achievements, page size 4, gives 3 pages.
 		int pageCount = Mathf.CeilToInt((float)CJManager.instance.cjList.Count / pageSize);
 
-		// Clamps a stale page index. With no achievements, pageCount is 0 and the index becomes
-		// -1.
+		// Clamps a stale page index. With no achievements, pageCount is 0 and the index stays at
+		// 0.
 		if(_currentPageIndex >= pageCount)
 		{
 			_currentPageIndex = pageCount - 1;
+		}
+		if(_currentPageIndex < 0)
+		{
+			_currentPageIndex = 0;
 		}
 		
 		int beginIndex = _currentPageIndex * pageSize;
