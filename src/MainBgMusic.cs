@@ -42,6 +42,7 @@ public class MainBgMusic : MonoBehaviour {
 	}
 
 	public void FadeOutMusic() {
+		StopAllCoroutines();
 		StartCoroutine(DoFadeOut(fadeOutTime));
 	}
 	
