@@ -189,7 +189,7 @@ public class MainUI7DayPanel : MonoBehaviour {
 				myHero.locked = false;
 				GameManager.archive.AddHero(myHero);
 			}
-			string info = heroTip.Replace("${param}", hera.GetAlias());
+			string info = heroTip.Replace("${param}", hera != null ? hera.GetAlias() : gift.heroName);
 			tipL.Add(info);
 		}
 		//装备
