@@ -84,7 +84,7 @@ public class MainUIAndroidGuid : MonoBehaviour
 	/// </summary>
 	void Update()
 	{
-			if (!MainUIPetPanel.instance.isShow && !U7DayPanelRoot.instance.isShow && !uSignManager.gameObject.activeSelf && !bqPanel.activeSelf)
+			if (!MainUIPetPanel.instance.isShow && (U7DayPanelRoot.instance == null || !U7DayPanelRoot.instance.isShow) && !uSignManager.gameObject.activeSelf && !bqPanel.activeSelf)
 			{
 				if (!GameManager.archive.otherData.guid.pet)
 				{
