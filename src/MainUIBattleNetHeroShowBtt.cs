@@ -37,11 +37,12 @@ public class MainUIBattleNetHeroShowBtt : MonoBehaviour, IPointerClickHandler
 
 		if (_heroEntity != null) 
 		{
-			// No check for a missing resource is made here, unlike in MainUIBattleHeroBtt.
+			// A missing resource shows the empty slot icon.
 			BaseCharactor bc = HeroResourceManager.GetHero (_heroEntity.heroName);
-			icon.gameObject.SetActive (true);
-			noneIcon.gameObject.SetActive (false);
-			icon.sprite = bc.icon;
+			icon.gameObject.SetActive (bc != null);
+			noneIcon.gameObject.SetActive (bc == null);
+			if (bc != null)
+				icon.sprite = bc.icon;
 		} 
 		else 
 		{
