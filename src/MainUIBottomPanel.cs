@@ -5,7 +5,7 @@ public class MainUIBottomPanel : MonoBehaviour {
 	
 	public void ShowAllBtts(){
 		for(int i=0;i<btts.Length;i++){
-			btts[i].gameObject.SetActive(false);
+			btts[i].gameObject.SetActive(true);
 		}
 	}
 	
