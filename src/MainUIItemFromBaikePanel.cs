@@ -144,10 +144,10 @@ public class MainUIItemFromBaikePanel : MainUIWorkPanel {
             startIndex = 1;
         }
         for (int i = startIndex; i < dropChaShowBtts.Count; i++) {
-            // Buttons index dropGuid.list directly, so with the marker the entry at list index 0
-            // is skipped.
-            if (i < dropGuid.list.Count) {
-                dropChaShowBtts[i].SetCha(dropGuid.list[i]);
+            // Buttons index dropGuid.list offset by startIndex, so list index 0 goes to the first
+            // non-marker button.
+            if (i - startIndex < dropGuid.list.Count) {
+                dropChaShowBtts[i].SetCha(dropGuid.list[i - startIndex]);
             } else {
                 dropChaShowBtts[i].SetCha(null);
             }
