@@ -331,6 +331,7 @@ public class MainUIItemManager : UIItemManager
                         if (_currentToUseItem.GetCount() <= 0)
                         {
                             GameManager.archive.bag.RemoveItem(_currentToUseItem);
+                            _currentToUseItem = null;
                         }
                         //更新UI
                         UIBagItemPanel.instance.UpdateCurrentPage();
