@@ -72,9 +72,8 @@ public class MainUIStorePanel : MainUIWorkPanel
     public void ShowLastPageItems()
     {
         UIBagItemBtt.CancelCurrentBttSelect();
-        // The upper bound also stops paging back while the page index is out of range after a
-        // reload.
-        if (pageNum > 0 && pageNum < GameManager.archive.store.size)
+        // Paging back stays possible while the page index is out of range after a reload.
+        if (pageNum > 0)
         {
             pageNum--;
             UpdateCurrentPage();
