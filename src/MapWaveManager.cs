@@ -806,7 +806,7 @@ public class MapWaveManager : MonoBehaviour
     /// </summary>
     private void AddEnemy(BaseCharactor enemy, bool ignoreBoss)
     {
-        if (enemy.boss && !ignoreBoss)
+        if (enemy != null && enemy.boss && !ignoreBoss)
         {
             _bossList.Add(enemy);
         }
