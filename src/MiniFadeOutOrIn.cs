@@ -128,7 +128,7 @@ public class MiniFadeOutOrIn : MonoBehaviour
                 tempRender = renders[i];
                 if (tempRender != null)
                 {
-                    if (tempRender.color.a > aValue)
+                    if (fadeType == MiniFadeType.FadeIn || tempRender.color.a > aValue)
                     {
                         tempColor = tempRender.color;
                         tempColor.a = aValue;
@@ -180,7 +180,7 @@ public class MiniFadeOutOrIn : MonoBehaviour
         {
             for(int i = 0; i < images.Length; i++)
             {
-                if(images[i].color.a > aValue)
+                if(fadeType == MiniFadeType.FadeIn || images[i].color.a > aValue)
                 {
                     tempImage = images[i];
                     tempColor = images[i].color;
