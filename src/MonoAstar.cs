@@ -72,6 +72,7 @@ public class MonoAstar : MonoBehaviour {
 		_startNode.f = _startNode.g + _startNode.h;
 		 
 		if(!_endNode.walkable){//不能走
+			StopCoroutine("SearchIEnumerator");
 			OnFinishFind(false);
 			return;
 		}
