@@ -51,6 +51,7 @@ public class NPCController : GameVedioBehaviour
         // ShowMiss is added twice; the second call repeats the first entry.
         AddMethod("ShowMiss");
         AddMethod("DoSetTarget");
+        AddMethod("DoCure");
     }
 
     public void Idle()
@@ -201,7 +202,7 @@ public class NPCController : GameVedioBehaviour
             }
             else
             {
-                Cure(hd.point);
+                DoCure(hd.point);
             }
         }
     }
@@ -241,6 +242,12 @@ public class NPCController : GameVedioBehaviour
     public void Cure(float point)
     {
         behaviour.Cure(point);
+    }
+
+    private void DoCure(float point)
+    {
+        RecordDirectParam("DoCure", point);
+        Cure(point);
     }
 
     public void CritAttack(BaseCharactor target)
