@@ -54,7 +54,7 @@ public class RachelRing : ABaseSkill
                 {
                     if(Random.Range(0f, 100f) < levelDatas[level - 1].chance)
                     {
-                        StartCoroutine(DoActive());
+                        Active();
                     }
                 }
             }
