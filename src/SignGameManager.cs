@@ -116,15 +116,16 @@ public class SignGameManager : MonoBehaviour {
 
 				// Rebuilds the saved drops. An entry that does not parse as a SignDropType is
 				// dropped instead of being retried.
-				for (int i = _dropList.Count - 1; i >= 0; i--) {
+				List<string> savedDrops = new List<string> (_dropList);
+				for (int i = savedDrops.Count - 1; i >= 0; i--) {
 						while (true) {
 								try {
-										if (CreateByType ((SignDropType)Enum.Parse (typeof(SignDropType), _dropList [i])) != null) {
+										if (CreateByType ((SignDropType)Enum.Parse (typeof(SignDropType), savedDrops [i])) != null) {
 												break;
 										}
 								} catch {
-										if (i >= 0 && i < _dropList.Count) {
-												_dropList.RemoveAt (i);
+										if (i >= 0 && i < savedDrops.Count) {
+												_dropList.Remove (savedDrops [i]);
 										}
 										break;
 								}
