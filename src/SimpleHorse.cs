@@ -203,11 +203,11 @@ public class SimpleHorse : MonoBehaviour,IHorse {
 
     void DoRunTo(Vector2 pos) {
         _searchingPath = false;
-        GridNode node = MapGridFactory.instance.GetNode(pos);
+        GridNode node = MapGridFactory.instance != null ? MapGridFactory.instance.GetNode(pos) : null;
         // While already running, a repeat request for the same grid node as the last search is
         // ignored.
         if (status != NPCBehaviourStatus.Run) { path.Clear(); }
-        else if (node == lastSearchNode) { return; }
+        else if (MapGridFactory.instance != null && node == lastSearchNode) { return; }
         if (MapGridFactory.instance != null)
         {
             if (CanDirectMove(pos))
