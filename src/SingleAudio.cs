@@ -44,7 +44,8 @@ public class SingleAudio : MonoBehaviour {
 	void Update () {
 		if(_audio.volume > maxVolumn)
 			_audio.volume = maxVolumn;
-		_audio.mute = GlobalSoundManager.instance.isMute;
+		if(GlobalSoundManager.instance!=null)
+			_audio.mute = GlobalSoundManager.instance.isMute;
 	}
 
 	void OnDestroy () {
