@@ -18,9 +18,11 @@ public class SmoothCurePath : MonoBehaviour {
     [Tooltip("高于地面多少")]
     public float overBgHeight = 0.5f;
     private void Update() {
+#if UNITY_EDITOR
         if (Input.GetMouseButtonDown(0)) {
             BeginMove((Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition));
         }
+#endif
     }
 
     /// <summary>
