@@ -29,9 +29,11 @@ public class SoulPath : MonoBehaviour {
         }
     }
     private void Update() {
+#if UNITY_EDITOR
         if (Input.GetMouseButtonDown(1)) {
             MoveTo((Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition));
         }
+#endif
     }
 
     /// <summary>
