@@ -27,9 +27,9 @@ namespace Syrivel.BeTree
                     {
                         ret = state;
                     }
-                    // Once Failure is reached, it is kept, because ret is reassigned to the same
-                    // state.
-                    if (ret == BtState.Failure)
+                    // Once Failure is reached, it is kept, because the Running check above
+                    // does not overwrite it.
+                    if (state == BtState.Failure)
                     {
                         ret = state;
                     }
