@@ -16,7 +16,7 @@ namespace Syrivel.BeTree
             //结点条件执行与否
             if (MeetCondition(bt))
             {
-                BtState ret = BtState.Suceess;
+                BtState ret = BtState.Failure;
                 for (int i = 0; i < children.Count; i++)
                 {
                     children[i].Enter(bt);
@@ -26,7 +26,7 @@ namespace Syrivel.BeTree
                     {
                         ret = state;
                     }
-                    if (ret == BtState.Suceess)
+                    if (state == BtState.Suceess)
                     {
                         ret = state;
                     }
