@@ -84,7 +84,9 @@ namespace Syrivel.Utils{
 				}
 				UnRegisterServer();
 
-				hostServerMap.Clear();
+				lock(hostServerMap){
+					hostServerMap.Clear();
+				}
 			}catch(System.Exception ex){
 				Debug.LogError("出错了:" + ex);
 			}
@@ -188,15 +190,22 @@ namespace Syrivel.Utils{
 						byte[] receiveBuff = receiveUdpClient.Receive(ref msgFrom);
 						string receiveStr = System.Text.Encoding.UTF8.GetString(receiveBuff);
 
-						// 反序列化
-						var receiveObj = JsonReader.Deserialize<Dictionary<string,object>>(receiveStr);
+						try{
+							// 反序列化
+							var receiveObj = JsonReader.Deserialize<Dictionary<string,object>>(receiveStr);
 
-						// 处理消息
-						DoReceiveMsg(receiveObj);
+							// 处理消息
+							DoReceiveMsg(receiveObj);
+						}catch(System.Exception ex){
+							Debug.LogError("出错了:" + ex);
+						}
 					}
 				}
 				msgListenThread = null;
 			}catch(System.Exception ex){
+				Debug.LogError("出错了:" + ex);
+				isListenning = false;
+				msgListenThread = null;
 			}
 		}
 
@@ -325,24 +334,30 @@ namespace Syrivel.Utils{
 		static void AddServer(LanHostServer hostServer){
 			string key = hostServer.key;
 
-			if(hostServerMap.ContainsKey(key)){
-				hostServerMap[key] = hostServer;
-			}else{
-				hostServerMap.Add(key,hostServer);
+			lock(hostServerMap){
+				if(hostServerMap.ContainsKey(key)){
+					hostServerMap[key] = hostServer;
+				}else{
+					hostServerMap.Add(key,hostServer);
+				}
 			}
 		}
 
 		static void RemoveServer(string serverKey){
-			if(hostServerMap.ContainsKey(serverKey)){
-				hostServerMap.Remove(serverKey);
+			lock(hostServerMap){
+				if(hostServerMap.ContainsKey(serverKey)){
+					hostServerMap.Remove(serverKey);
+				}
 			}
 		}
 
 		public static LanHostServer GetServer(string serverKey){
-			if(hostServerMap.ContainsKey(serverKey)){
-				return hostServerMap[serverKey];
-			}else{
-				return null;
+			lock(hostServerMap){
+				if(hostServerMap.ContainsKey(serverKey)){
+					return hostServerMap[serverKey];
+				}else{
+					return null;
+				}
 			}
 		}
 
