@@ -121,7 +121,12 @@ public class WWWWraper {
 				return;
 			}
 
-			_reJson = JsonReader.Deserialize<Dictionary<string,object>>(_www.text);
+			try{
+				_reJson = JsonReader.Deserialize<Dictionary<string,object>>(_www.text);
+			}catch(System.Exception e){
+				_error=e.Message;
+				return;
+			}
 			// A missing or non-boolean status leaves _status false, so the reply counts as failed.
 			try{
 				if(_reJson.ContainsKey("sessionId")){
