@@ -128,8 +128,8 @@ namespace Syrivel.plugins {
 			}
 			
 			if(rtNode != null){
-				endx = rtNode.x;
-				endy = rtNode.y;
+				endx = rtNode.x + 1;
+				endy = rtNode.y + 1;
 			}
 			
 			Vector3 tempV = Vector3.zero;
