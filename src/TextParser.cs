@@ -101,9 +101,9 @@ public class TextParser : MonoBehaviour
         if(obj is SuperSkill)
         {
             SuperSkill superSkill = (SuperSkill)obj;
-            // Only names containing a dot past index 0 take the prefix routes below; a plain name
-            // is looked up straight on the skill object.
-            if (processPName.IndexOf(".") > 0)
+            // Only "cl" and names containing a dot past index 0 take the prefix routes below; any
+            // other plain name is looked up straight on the skill object.
+            if (processPName.IndexOf(".") > 0 || processPName == "cl")
             {
                 // "l." reads from GetLevelData, and the rest may be a dotted chain resolved by the
                 // sub-property overload.
