@@ -52,8 +52,8 @@ public class ThreeSameEquipmentAndSameRarityRule : BaseEquipmentFusionRule
 
 							if(targetItem!=null)
 							{
-								// If no candidate has a Great drop, the result stays null even
-								// though CanFusion returned true.
+								// If no candidate has a Great drop, the result stays null; CanFusion
+								// returns false in that case.
 								result = ItemDropUtil.GetDropItemEntity(targetItem.itemDrop,RarityType.Great);
 							}
 
@@ -87,11 +87,17 @@ public class ThreeSameEquipmentAndSameRarityRule : BaseEquipmentFusionRule
 						List<BaseItem> nextLevelItems =ItemResourceManager.GetItemsByType(fusionData.items[0].type);
 						nextLevelItems = ItemUtil.GetItemsByLevel(nextLevelItems, needLevel,needLevel+5,false);
 
-						// CanFusion only checks that candidates exist, not that one has a Great
-						// drop, so Fusion can still return null.
+						// CanFusion checks that some candidate has a Great drop, matching the
+						// selection in Fusion.
 						if(nextLevelItems.Count>0)
 						{
-							result=true;
+							for(int i=0;i<nextLevelItems.Count;i++)
+							{
+								if(nextLevelItems[i].itemDrop.HasRarity(RarityType.Great))
+								{
+									result=true;
+								}
+							}
 						}
 					}
 				}
