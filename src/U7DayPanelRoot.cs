@@ -75,7 +75,11 @@ public class U7DayPanelRoot : MonoBehaviour
         {
             if (HasFinish(6))
             {
-                GameManager.archive.otherData.signData.sevenDayStatus[6] = 1;
+                // A reward already collected stays collected.
+                if (GameManager.archive.otherData.signData.sevenDayStatus[6] != 2)
+                {
+                    GameManager.archive.otherData.signData.sevenDayStatus[6] = 1;
+                }
                 return false;
             }
             else
@@ -187,8 +191,13 @@ public class U7DayPanelRoot : MonoBehaviour
         TimeSpan ts = nowTime - lastTime;
         _dayIndex = (int)ts.TotalDays;
         _dayIndex = _dayIndex < 0 ? 0 : _dayIndex;
-        // Past the seventh day the whole event object is hidden instead of indexing beyond the
-        // seven buttons.
+        // Exactly 7 days past the start, day 7 stays shown while its goals are met, as in IsOver;
+        // otherwise past the seventh day the whole event object is hidden instead of indexing
+        // beyond the seven buttons.
+        if (_dayIndex == 7 && HasFinish(6))
+        {
+            _dayIndex = 6;
+        }
         if (_dayIndex > 6)
         {
             gameObject.SetActive(false);
