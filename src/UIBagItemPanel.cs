@@ -62,6 +62,7 @@ public class UIBagItemPanel : UIPanel
     }
     public override void Init()
     {
+        if (_itemPage != null) return;
         _itemPage = Instantiate(itemPagePre);
         _itemPage.transform.SetParent(pageRoot);
         _itemPage.transform.localPosition = Vector3.zero;
