@@ -29,21 +29,23 @@ public class UIComfirmPanel : MonoBehaviour{
     }
 
     /// <summary>
-    /// The callback runs before Hide drops it, so OK or Cancel can fire it only once per Show.
+    /// Hide drops the callback before it runs, so OK or Cancel can fire it only once per Show.
     /// </summary>
     public void OK() {
         GlobalSoundManager.instance.PlaySound(okSound);
-        if(OnSureEvent!=null){
-            OnSureEvent(true);
-        }
+        System.Action<bool> callback=OnSureEvent;
        Hide();
+        if(callback!=null){
+            callback(true);
+        }
     }
     public void Cancel() {
         GlobalSoundManager.instance.PlaySound(cancelSound);
-        if(OnSureEvent!=null){
-            OnSureEvent(false);
-        }
+        System.Action<bool> callback=OnSureEvent;
         Hide();
+        if(callback!=null){
+            callback(false);
+        }
     }
 
     private void Hide(){
