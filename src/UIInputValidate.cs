@@ -37,7 +37,7 @@ public class UIInputValidate : MonoBehaviour {
                     newText += input.text[i];
                 }
                 // Assigning text raises onValueChange again.
-                input.text = newText.Trim();
+                input.text = newText.TrimStart();
             }
         }
         catch { }
