@@ -89,14 +89,14 @@ public class UIItempTip : MonoBehaviour {
 
 
 	public void ShowItem(ItemEntity itemEntity, HeroEntity owner, float costMul) {
-		ShowItem(itemEntity, owner, 1f, false, null);
+		ShowItem(itemEntity, owner, costMul, false, null);
 	}
 
 	public void ShowItem(ItemEntity itemEntity, HeroEntity owner, float costMul, Action<bool> OnOk) {
-		ShowItem(itemEntity, owner, 1f, false, OnOk);
+		ShowItem(itemEntity, owner, costMul, false, OnOk);
 	}
 	public void ShowItem(ItemEntity itemEntity, HeroEntity owner, float costMul, bool useDiamond) {
-		ShowItem(itemEntity, owner, 1f, useDiamond, null);
+		ShowItem(itemEntity, owner, costMul, useDiamond, null);
 	}
 
 
@@ -211,7 +211,8 @@ public class UIItempTip : MonoBehaviour {
 				costGoldIcon.gameObject.SetActive(false);
 				costDimaondIcon.gameObject.SetActive(true);
 				// Non-equipment price is the unit cost times the stack count.
-				cost.text = (item.cost * _item.GetCount() * costMul) + string.Empty;
+				int costGold = (int)(item.cost * _item.GetCount() * costMul);
+				cost.text = Mathf.CeilToInt((float)costGold / (float)GameInitConfigUtil.config.goldDimaondRatio) + string.Empty;
 			} else {
 				costGoldIcon.gameObject.SetActive(true);
 				costDimaondIcon.gameObject.SetActive(false);
@@ -429,8 +430,8 @@ public class UIItempTip : MonoBehaviour {
 					Vector3 localPos = pvp.transform.localPosition;
 					localPos.z = 0f;
 					pvp.transform.localPosition = localPos;
-					string itemName = drop.suit.GetEffectName(0) + ":" ;
-					string itemValue = drop.suit.GetEffectDes(0);
+					string itemName = drop.suit.GetEffectName(i) + ":" ;
+					string itemValue = drop.suit.GetEffectDes(i);
 					int needCount = drop.suit.effectNeedCounts[i].needCount;
 					bool active = false;
 					if(wearCount >= needCount) {
