@@ -110,6 +110,9 @@ public class VersionCheckPanel : MonoBehaviour {
             }else{
                Debug.Log(wp.msg);
             }
+        }else{
+            netErrorPanel.SetActive (true);
+            canLogin=false;
         }
 
         if(OnFinishCheckEvent!=null){
