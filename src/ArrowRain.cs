@@ -59,7 +59,7 @@ public class ArrowRain : ABasePlayerSkill
                 GridNode node = MapGridFactory.instance.GetNode(point);
                 // An unwalkable point still uses up one arrow from the count, and no delay follows
                 // it.
-                if (!node.walkable)
+                if (node == null || !node.walkable)
                     continue;
             }
             ArrowRainAnimation arrow = GameObject.Instantiate(arrowPre);

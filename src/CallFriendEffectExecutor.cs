@@ -38,7 +38,7 @@ public class CallFriendEffectExecutor : AbstractEffectExecutor {
         while (true) {
             Vector2 pos = new Vector2(Random.Range(-range.x, range.x), Random.Range(-range.y, range.y)) + (Vector2)cha.transform.position;
             GridNode node = MapGridFactory.instance.GetNode(pos);
-            if (node.walkable) {
+            if (node != null && node.walkable) {
                 Active(pos);
                 break;
             } else {

@@ -683,7 +683,7 @@ public class ChaAI : MonoBehaviour {
 			if(hasNearFriend || positiveHasTowNearEnemies)
 			{
 				node = bPosition.GetReadyNode(this.cha);
-				if(!node.walkable)
+				if(null == node || !node.walkable)
 				{
 					node = bPosition.GetPositiveNode(this.cha);
 				}
@@ -691,7 +691,7 @@ public class ChaAI : MonoBehaviour {
 			else
 			{
 				node = bPosition.GetPositiveNode(this.cha);
-				if(!node.walkable)
+				if(null == node || !node.walkable)
 				{
 					node = bPosition.GetReadyNode(this.cha);
 				}
@@ -703,7 +703,7 @@ public class ChaAI : MonoBehaviour {
 			}
 			else
 			{
-				if(node.walkable)
+				if(null != node && node.walkable)
 				{
 					controller.MoveTo(node);
 				}

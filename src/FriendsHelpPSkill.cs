@@ -31,7 +31,7 @@ public class FriendsHelpPSkill : ABasePlayerSkill {
 			// The cast fails when the clicked point is not walkable. The rest of the summons
 			// scatter from this point.
 			_skillNode = MapGridFactory.instance.GetNode(this.skillPoint);
-			if(_skillNode.walkable){
+			if(_skillNode != null && _skillNode.walkable){
 				lastExecuteTime = Time.time;
 				// Recasting stops any pending placement before a new one starts.
 				StopCoroutine("DoActive");

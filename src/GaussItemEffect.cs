@@ -52,7 +52,7 @@ public class GaussItemEffect : AEffect
         {
             Vector2 pos = new Vector2(Random.Range(-range.x, range.x), Random.Range(-range.y, range.y)) + (Vector2)cha.transform.position;
             Syrivel.plugins.GridNode node = Syrivel.plugins.MapGridFactory.instance.GetNode(pos);
-            if (node.walkable)
+            if (node != null && node.walkable)
             {
                 Active(pos);
                 break;

@@ -240,42 +240,42 @@ public class GlobalUtil
         // Cells are tried at distance addNum around (x, y), clockwise from +x. A cell is taken
         // only if it is walkable and has no character on it; null means all eight are blocked.
         Syrivel.plugins.GridNode node = Syrivel.plugins.MapGridFactory.instance.grid.GetNode(x+addNum*mulX, y);
-        if (node.walkable && node.chaCount == 0)
+        if (node != null && node.walkable && node.chaCount == 0)
         {
             return node;
         }
         node = Syrivel.plugins.MapGridFactory.instance.grid.GetNode(x + addNum*mulX, y + addNum * mulY);
-        if (node.walkable && node.chaCount == 0)
+        if (node != null && node.walkable && node.chaCount == 0)
         {
             return node;
         }
         node = Syrivel.plugins.MapGridFactory.instance.grid.GetNode(x, y + addNum * mulY);
-        if (node.walkable && node.chaCount == 0)
+        if (node != null && node.walkable && node.chaCount == 0)
         {
             return node;
         }
         node = Syrivel.plugins.MapGridFactory.instance.grid.GetNode(x - addNum*mulX, y + addNum * mulY);
-        if (node.walkable && node.chaCount == 0)
+        if (node != null && node.walkable && node.chaCount == 0)
         {
             return node;
         }
         node = Syrivel.plugins.MapGridFactory.instance.grid.GetNode(x - addNum*mulX, y);
-        if (node.walkable && node.chaCount == 0)
+        if (node != null && node.walkable && node.chaCount == 0)
         {
             return node;
         }
         node = Syrivel.plugins.MapGridFactory.instance.grid.GetNode(x - addNum*mulX, y - addNum * mulY);
-        if (node.walkable && node.chaCount == 0)
+        if (node != null && node.walkable && node.chaCount == 0)
         {
             return node;
         }
         node = Syrivel.plugins.MapGridFactory.instance.grid.GetNode(x , y - addNum * mulY);
-        if (node.walkable && node.chaCount == 0)
+        if (node != null && node.walkable && node.chaCount == 0)
         {
             return node;
         }
         node = Syrivel.plugins.MapGridFactory.instance.grid.GetNode(x + addNum*mulX, y - addNum * mulY);
-        if (node.walkable && node.chaCount == 0)
+        if (node != null && node.walkable && node.chaCount == 0)
         {
             return node;
         }

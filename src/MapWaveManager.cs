@@ -718,7 +718,7 @@ public class MapWaveManager : MonoBehaviour
         tempCha.enableCharactor = false;
         Vector3 toPos = target + new Vector3(Random.Range(-waveX, waveX), Random.Range(-waveY, waveY));
         GridNode node = MapGridFactory.instance.GetNode(toPos);
-        while (!node.walkable)
+        while (node == null || !node.walkable)
         {
             yield return new WaitForEndOfFrame();
             toPos = target + new Vector3(Random.Range(-waveX, waveX), Random.Range(-waveY, waveY));
@@ -728,7 +728,7 @@ public class MapWaveManager : MonoBehaviour
         GridNode chaNode = MapGridFactory.instance.GetNode(tempCha.transform.position);
         // The first flag passed to MoveWithEvent depends on whether the start node is walkable,
         // because an enemy born off-grid starts from a non-walkable node.
-        if (chaNode.walkable)
+        if (chaNode != null && chaNode.walkable)
         {
             tempCha.behaviour.MoveWithEvent(toPos, true, true, OnFinishMove);
         }

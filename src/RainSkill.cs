@@ -138,7 +138,7 @@ public class RainSkill : ACDChaSkill
             Vector2 screenPoint = new Vector2(UnityEngine.Random.Range(100, Screen.width - 100), UnityEngine.Random.Range(100, Screen.height - 100));
             Vector2 worldPoint = Camera.main.ScreenToWorldPoint(screenPoint);
             GridNode node = MapGridFactory.instance.GetNode(worldPoint);
-            if (node.walkable && FarAwayOtherPoints(points, worldPoint))
+            if (node != null && node.walkable && FarAwayOtherPoints(points, worldPoint))
             {
                 points.Add(worldPoint);
             }

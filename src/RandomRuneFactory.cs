@@ -53,7 +53,7 @@ public class RandomRuneFactory : MonoBehaviour {
 		// view.
 		Vector2 point=Camera.main.ScreenToWorldPoint(new Vector2(x,y));
 		GridNode node=MapGridFactory.instance.GetNode(point);
-		if(node.walkable){
+		if(node!=null && node.walkable){
 			return Create(point);
 		}
 

@@ -63,7 +63,7 @@ public class SplitSelfSkill : ABaseSkill
             Syrivel.plugins.GridNode node = Syrivel.plugins.MapGridFactory.instance.GetNode(p);
             // When the spot is walkable, the Y sign flips so that the next copy tends to land on
             // the opposite side vertically.
-            if (node.walkable)
+            if (node != null && node.walkable)
                 symbolY *= -1;
             else
             {
@@ -71,13 +71,13 @@ public class SplitSelfSkill : ABaseSkill
                 // walkable.
                 p = new Vector2(r1 * symbolX, -symbolY * r2) + (Vector2)cha.transform.position;
                 node = Syrivel.plugins.MapGridFactory.instance.GetNode(p);
-                if (!node.walkable)
+                if (node == null || !node.walkable)
                 {
                     // Second fallback mirrors in X. When it is walkable, both signs flip so that
                     // later copies begin from this quadrant.
                     p = new Vector2(-r1 * symbolX, symbolY * r2) + (Vector2)cha.transform.position;
                     node = Syrivel.plugins.MapGridFactory.instance.GetNode(p);
-                    if (node.walkable)
+                    if (node != null && node.walkable)
                     {
                         symbolX *= -1;
                         symbolY *= -1;
@@ -88,7 +88,7 @@ public class SplitSelfSkill : ABaseSkill
                         // keeps this final unwalkable spot.
                         p = new Vector2(-r1 * symbolX, -symbolY * r2) + (Vector2)cha.transform.position;
                         node = Syrivel.plugins.MapGridFactory.instance.GetNode(p);
-                        if (node.walkable)
+                        if (node != null && node.walkable)
                         {
                             symbolX *= -1;
                         }
