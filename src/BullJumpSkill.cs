@@ -102,7 +102,7 @@ public class BullJumpSkill : ACDChaSkill
         {
             Vector3 pos = Vector3.zero;
             // Random points in the birthSize rectangle are tried until one lands on a walkable
-            // grid node; if none exist nearby, this loops forever.
+            // grid node; after a miss it waits a frame before trying again.
             while (true)
             {
                 pos = new Vector3(UnityEngine.Random.Range(-birthSize.x, birthSize.x), UnityEngine.Random.Range(-birthSize.y, birthSize.y), 0) + cha.transform.position;
@@ -111,6 +111,8 @@ public class BullJumpSkill : ACDChaSkill
                 {
                     break;
                 }
+
+                yield return null;
             }
 
             DoCreate(pos);

@@ -63,8 +63,8 @@ public class CallBrotherSkill : ACDChaSkill
             Vector3 pos = Vector3.zero;
 
 
-            // Positions are retried until a walkable grid node is found. If none exists inside
-            // birthSize, this loop never ends.
+            // Positions are retried until a walkable grid node is found, waiting a frame after
+            // each miss.
             while (true)
             {
                 // birthSize holds half-widths, so the area spans ±x and ±y around the unit.
@@ -74,6 +74,8 @@ public class CallBrotherSkill : ACDChaSkill
                 {
                     break;
                 }
+
+                yield return null;
             }
             
 
