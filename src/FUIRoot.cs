@@ -489,9 +489,7 @@ public class FUIRoot : MonoBehaviour {
 
         loadingBar.SetActive(false);
         _waitFinishArchive = false;
-        // CancelInvoke stops the pending SaveOutTime, and also any other Invoke on this component,
-        // such as Pause.
-        CancelInvoke();
+        CancelInvoke("SaveOutTime");
 
         if(value) {
             FrameTip.instance.ShowMsg(LanguageUtil.GetUIValue(saveCurrentArchiveSuccessTipKey), FrameTipIcon.Happy);
