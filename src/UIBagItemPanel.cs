@@ -82,9 +82,8 @@ public class UIBagItemPanel : UIPanel
     public void ShowLastPageBagItems()
     {
         UIBagItemBtt.CancelCurrentBttSelect();
-        // The upper bound also keeps a stale index from being decremented past a shrunk page
-        // count.
-        if (pageIndex > 0 && pageIndex < GameManager.archive.bag.pageCount)
+        // Paging back stays possible while the page index is out of range after a reload.
+        if (pageIndex > 0)
         {
             pageIndex--;
             itemPage.pageNum = pageIndex;
