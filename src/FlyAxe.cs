@@ -206,6 +206,11 @@ public class FlyAxe : GameVedioBehaviour {
 		while(i < targetIds.Length){
 			
 			BaseCharactor target = (BaseCharactor)GameScriptManager.instance.GetScript(targetIds[i]);
+			// A target removed during the delay is skipped.
+			if(target == null){
+				i++;
+				continue;
+			}
 			HurtData hurtData = new HurtData();
 			hurtData.point = power;
 			hurtData.hurtType = hurtType;
