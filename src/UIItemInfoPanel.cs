@@ -256,9 +256,9 @@ public class UIItemInfoPanel : MonoBehaviour
 			UnityEngine.Object.Destroy(_tempObjs[i]);
 		}
 		_tempObjs.Clear();
-		// num accumulates the panel height. It starts with the name, two separator lines and the
-		// top padding, and every visible section adds its own height before the final resize.
-		float num = _nameHeight + _lineHeight * 2f + topPadding;
+		// The panel height starts with the name, two separator lines and the top padding, and
+		// every visible section adds its own height before the final resize.
+		float height = _nameHeight + _lineHeight * 2f + topPadding;
 		if (itemEntity.itemPre.IsEquipment)
 		{
 			// starCount selects how many of the five star icons are lit. Any value not matched as
@@ -363,15 +363,15 @@ public class UIItemInfoPanel : MonoBehaviour
 			}
 		}
 		ItemDrop itemDrop = item.itemDrop;
-		string text = string.Empty;
-		string text2 = string.Empty;
+		string showName = string.Empty;
+		string desStr = string.Empty;
 		if (item.IsEquipment)
 		{
 			if (itemDrop.isSuit)
 			{
-				text = item.GetAlias();
+				showName = item.GetAlias();
 				itemName.color = RarityTypeUtil.GetSuitColor();
-				text2 = itemDrop.GetSuitDes();
+				desStr = itemDrop.GetSuitDes();
 			}
 			else
 			{
@@ -380,18 +380,18 @@ public class UIItemInfoPanel : MonoBehaviour
 				// blank.
 				if (itemEntity.GetRarity() == RarityType.Legend)
 				{
-					text = itemEntity.GetAliasPre();
+					showName = itemEntity.GetAliasPre();
 				}
 				else if (itemEntity.GetAliasPre().Trim() != string.Empty)
 				{
-					text = itemEntity.GetAliasPre() + " " + item.GetAlias();
+					showName = itemEntity.GetAliasPre() + " " + item.GetAlias();
 				}
 				else
 				{
-					text = item.GetAlias();
+					showName = item.GetAlias();
 				}
 				itemName.color = RarityTypeUtil.GetColor(itemEntity.GetRarity());
-				text2 = itemDrop.GetRarityDes(itemEntity.GetRarity());
+				desStr = itemDrop.GetRarityDes(itemEntity.GetRarity());
 			}
 			// For posy equipment, the description is replaced by the three posy names of the first
 			// combination that targets this item. If no combination matches, the rarity or suit
@@ -412,15 +412,15 @@ public class UIItemInfoPanel : MonoBehaviour
 				}
 				if (list.Count > 0)
 				{
-					text2 = string.Join(",", list.ToArray());
+					desStr = string.Join(",", list.ToArray());
 				}
 			}
 		}
 		else
 		{
 			itemName.color = RarityTypeUtil.GetColor(itemEntity.itemPre.rarity);
-			text2 = item.GetDescription();
-			text = item.GetAlias();
+			desStr = item.GetDescription();
+			showName = item.GetAlias();
 		}
 		// Special items always use the special colour, overriding the rarity or suit colour set
 		// above.
@@ -428,39 +428,38 @@ public class UIItemInfoPanel : MonoBehaviour
 		{
 			itemName.color = RarityTypeUtil.GetSpecialColor();
 		}
-		itemName.text = text;
+		itemName.text = showName;
 		if (useDiamond)
 		{
 			costGoldIcon.gameObject.SetActive(false);
 			costDimaondIcon.gameObject.SetActive(true);
 			// The cost is truncated to an int before conversion, then rounded up to whole
 			// diamonds. For example, cost 250, costMul 1 and ratio 100 give 2.5, which shows as 3.
-			int num2 = (int)((float)itemEntity.cost * costMul);
-			int num3 = Mathf.CeilToInt((float)num2 / GameInitConfigUtil.config.goldDimaondRatio);
-			cost.text = num3 + string.Empty;
+			int costGold = (int)(itemEntity.cost * costMul);
+			int costDiamond = Mathf.CeilToInt((float)costGold / GameInitConfigUtil.config.goldDimaondRatio);
+			cost.text = costDiamond + string.Empty;
 		}
 		else
 		{
 			costGoldIcon.gameObject.SetActive(true);
 			costDimaondIcon.gameObject.SetActive(false);
 			// The cast truncates, so cost 100 with costMul 0.999 shows 99.
-			cost.text = (int)((float)itemEntity.cost * costMul) + string.Empty;
+			cost.text = (int)(itemEntity.cost * costMul) + string.Empty;
 		}
-		if (text2 == null || text2.Trim() == string.Empty)
+		if (desStr == null || desStr.Trim() == string.Empty)
 		{
 			description.gameObject.SetActive(false);
 		}
 		else
 		{
 			description.gameObject.SetActive(true);
-			description.text = text2;
+			description.text = desStr;
 			// The description box is resized to fit its text plus padding. For example, a
 			// preferred height of 40 with padding 10 sets the height to 50, and 50 is added to the
 			// panel height.
-			float num4 = description.preferredHeight + desBottomPadding;
-			Vector2 sizeDelta = _deRt.sizeDelta;
-			Vector2 sizeDelta2 = (_deRt.sizeDelta = new Vector2(sizeDelta.x, num4));
-			num += num4;
+			float descriptionHeight = description.preferredHeight + desBottomPadding;
+			_deRt.sizeDelta = new Vector2(_deRt.sizeDelta.x, descriptionHeight);
+			height += descriptionHeight;
 		}
 		requiredLevel.SetProperty(itemEntity.charactorLevelNeed + string.Empty);
 		// The level requirement is shown in the warning colour only while the hero panel is open
@@ -501,7 +500,7 @@ public class UIItemInfoPanel : MonoBehaviour
 			PropertyRect propertyRect = null;
 			// Both innate and random stats are scaled by one plus the star bonus. For example, a
 			// bonus of 0.2 gives a factor of 1.2, so a base value of 10 displays as 12.
-			float num5 = ItemInitUtil.initSet.GetStarPropertyAdditionMul(itemEntity.starCount) + 1f;
+			float starMul = ItemInitUtil.initSet.GetStarPropertyAdditionMul(itemEntity.starCount) + 1f;
 			List<PropertyValuePair> innatePropertites = itemEntity.GetInnatePropertites();
 			if (innatePropertites != null)
 			{
@@ -510,10 +509,10 @@ public class UIItemInfoPanel : MonoBehaviour
 					PropertyRect propertyRect2 = UnityEngine.Object.Instantiate(itemInnatePropertyRectPre);
 					propertyRect2.transform.parent = base.transform;
 					propertyRect2.transform.localScale = _v3One;
-					Vector3 localPosition = (propertyRect2.transform.localPosition = new Vector3(offSetX, 0f, 0f));
+					propertyRect2.transform.localPosition = new Vector3(offSetX, 0f, 0f);
 					PropertyType property = innatePropertites[k].property;
-					float num6 = innatePropertites[k].value * num5;
-					propertyRect2.SetProperty(ItemInitUtil.GetShowName(property), PropertyUtil.GetPropertyShowValue(property, num6));
+					float showValue = innatePropertites[k].value * starMul;
+					propertyRect2.SetProperty(ItemInitUtil.GetShowName(property), PropertyUtil.GetPropertyShowValue(property, showValue));
 					// Each new row is stacked under the previous row. The first row in a section
 					// hangs under the section's separator line.
 					if (propertyRect == null)
@@ -525,7 +524,7 @@ public class UIItemInfoPanel : MonoBehaviour
 						UIUtil.UpAndDownAlign(propertyRect, propertyRect2);
 					}
 					propertyRect = propertyRect2;
-					num += propertyRect2.height;
+					height += propertyRect2.height;
 					_tempObjs.Add(propertyRect2.gameObject);
 				}
 			}
@@ -537,11 +536,10 @@ public class UIItemInfoPanel : MonoBehaviour
 					PropertyRect propertyRect3 = UnityEngine.Object.Instantiate(itemRandPropertyRectPre);
 					propertyRect3.transform.parent = base.transform;
 					propertyRect3.transform.localScale = _v3One;
-					Vector3 localPosition2 = (propertyRect3.transform.localPosition = new Vector3(offSetX, 0f, 0f));
-					localPosition2.z = 0f;
+					propertyRect3.transform.localPosition = new Vector3(offSetX, 0f, 0f);
 					PropertyType property2 = randProperties[l].property;
-					float num7 = randProperties[l].value * num5;
-					propertyRect3.SetProperty(ItemInitUtil.GetShowName(property2), PropertyUtil.GetPropertyShowValue(property2, num7));
+					float showValue = randProperties[l].value * starMul;
+					propertyRect3.SetProperty(ItemInitUtil.GetShowName(property2), PropertyUtil.GetPropertyShowValue(property2, showValue));
 					if (propertyRect == null)
 					{
 						UIUtil.UpAndDownAlign(line1, propertyRect3);
@@ -551,7 +549,7 @@ public class UIItemInfoPanel : MonoBehaviour
 						UIUtil.UpAndDownAlign(propertyRect, propertyRect3);
 					}
 					propertyRect = propertyRect3;
-					num += propertyRect3.height;
+					height += propertyRect3.height;
 					_tempObjs.Add(propertyRect3.gameObject);
 				}
 			}
@@ -562,8 +560,7 @@ public class UIItemInfoPanel : MonoBehaviour
 					SlotPropertyRect slotPropertyRect = UnityEngine.Object.Instantiate(slotPropertyRectPre);
 					slotPropertyRect.transform.parent = base.transform;
 					slotPropertyRect.transform.localScale = _v3One;
-					Vector3 localPosition3 = (slotPropertyRect.transform.localPosition = new Vector3(offSetX, 0f, 0f));
-					localPosition3.z = 0f;
+					slotPropertyRect.transform.localPosition = new Vector3(offSetX, 0f, 0f);
 					// A null slot entry, or one whose name resolves to no item, is drawn as an
 					// empty socket. A resolved socket item that is neither gem nor posy gets no
 					// property set, but still takes a row.
@@ -573,16 +570,16 @@ public class UIItemInfoPanel : MonoBehaviour
 					}
 					else
 					{
-						BaseItem item2 = ItemResourceManager.GetItem(itemEntity.slots[m]);
-						if (item2 != null)
+						BaseItem slotItem = ItemResourceManager.GetItem(itemEntity.slots[m]);
+						if (slotItem != null)
 						{
-							if (item2.type == ItemType.Gem || item2.type == ItemType.Posy)
+							if (slotItem.type == ItemType.Gem || slotItem.type == ItemType.Posy)
 							{
 								PropertyType property3 = PropertyType.Strength;
 								float value = 0f;
-								if (item2.type == ItemType.Gem)
+								if (slotItem.type == ItemType.Gem)
 								{
-									ItemGem itemGem = (ItemGem)item2;
+									ItemGem itemGem = (ItemGem)slotItem;
 									// A gem's stat depends on the type of the item it is socketed
 									// into.
 									PropertyValuePair property4 = itemGem.GetProperty(item.type);
@@ -591,11 +588,11 @@ public class UIItemInfoPanel : MonoBehaviour
 								}
 								else
 								{
-									ItemPosy itemPosy = (ItemPosy)item2;
+									ItemPosy itemPosy = (ItemPosy)slotItem;
 									property3 = itemPosy.property;
 									value = itemPosy.value;
 								}
-								slotPropertyRect.SetProperty(ItemInitUtil.GetShowName(property3), PropertyUtil.GetPropertyShowValue(property3, value), item2.icon, true);
+								slotPropertyRect.SetProperty(ItemInitUtil.GetShowName(property3), PropertyUtil.GetPropertyShowValue(property3, value), slotItem.icon, true);
 							}
 						}
 						else
@@ -612,7 +609,7 @@ public class UIItemInfoPanel : MonoBehaviour
 						UIUtil.UpAndDownAlign(propertyRect, slotPropertyRect);
 					}
 					propertyRect = slotPropertyRect;
-					num += slotPropertyRect.height;
+					height += slotPropertyRect.height;
 					_tempObjs.Add(slotPropertyRect.gameObject);
 				}
 			}
@@ -637,8 +634,7 @@ public class UIItemInfoPanel : MonoBehaviour
 						PropertyRect propertyRect4 = UnityEngine.Object.Instantiate(itemEffectRectPre);
 						propertyRect4.transform.parent = base.transform;
 						propertyRect4.transform.localScale = _v3One;
-						Vector3 localPosition4 = (propertyRect4.transform.localPosition = new Vector3(offSetX, 0f, 0f));
-						localPosition4.z = 0f;
+						propertyRect4.transform.localPosition = new Vector3(offSetX, 0f, 0f);
 						string effectDes = item.GetEffectDes(n);
 						if (effectDes != null)
 						{
@@ -653,7 +649,7 @@ public class UIItemInfoPanel : MonoBehaviour
 							}
 							propertyRect = propertyRect4;
 							// Effect rows add an extra 25 units of height on top of their own.
-							num += propertyRect4.height + 25f;
+							height += propertyRect4.height + 25f;
 							_tempObjs.Add(propertyRect4.gameObject);
 						}
 					}
@@ -687,42 +683,41 @@ public class UIItemInfoPanel : MonoBehaviour
 				{
 					UIUtil.UpAndDownAlign(line1, suitName);
 				}
-				num += _suitNameRt.sizeDelta.y + 2.6f;
+				height += _suitNameRt.sizeDelta.y + 2.6f;
 				suitName.text = itemDrop.suit.GetPrefix();
-				// num8 counts the owner's equipped items that belong to the same suit, matched by
-				// prefix. With no owner it stays 0, so no bonus is highlighted.
-				int num8 = 0;
+				// Counts the owner's equipped items that belong to the same suit, matched by prefix.
+				// With no owner it stays 0, so no bonus is highlighted.
+				int wearCount = 0;
 				if (owner != null)
 				{
-					for (int num9 = 0; num9 < owner.items.Count; num9++)
+					for (int i = 0; i < owner.items.Count; i++)
 					{
-						if (owner.items[num9] == null)
+						if (owner.items[i] == null)
 						{
 							continue;
 						}
-						BaseItem item3 = ItemResourceManager.GetItem(owner.items[num9].itemName);
-						if (item3 != null && item3.itemDrop.isSuit && item3.itemDrop.suit.prefix == itemDrop.suit.prefix)
+						BaseItem wornItem = ItemResourceManager.GetItem(owner.items[i].itemName);
+						if (wornItem != null && wornItem.itemDrop.isSuit && wornItem.itemDrop.suit.prefix == itemDrop.suit.prefix)
 						{
-							num8++;
+							wearCount++;
 						}
 					}
 				}
 				propertyRect = null;
-				for (int num10 = 0; num10 < itemDrop.suit.properties.Count; num10++)
+				for (int i = 0; i < itemDrop.suit.properties.Count; i++)
 				{
 					SuitPropertyRect suitPropertyRect = UnityEngine.Object.Instantiate(suitPropertyRectPre);
 					suitPropertyRect.transform.parent = base.transform;
 					suitPropertyRect.transform.localScale = _v3One;
-					Vector3 localPosition5 = (suitPropertyRect.transform.localPosition = new Vector3(offSetX, 0f, 0f));
-					localPosition5.z = 0f;
-					PropertyType property5 = itemDrop.suit.properties[num10].property;
-					float value2 = itemDrop.suit.properties[num10].value;
-					int needCount = itemDrop.suit.properties[num10].needCount;
+					suitPropertyRect.transform.localPosition = new Vector3(offSetX, 0f, 0f);
+					PropertyType property5 = itemDrop.suit.properties[i].property;
+					float value2 = itemDrop.suit.properties[i].value;
+					int needCount = itemDrop.suit.properties[i].needCount;
 					bool highlight = false;
 					// A bonus is highlighted once the owner wears at least needCount pieces of the
 					// suit. For example, 3 worn pieces light bonuses that need 2 or 3, but not one
 					// that needs 4.
-					if (num8 >= needCount)
+					if (wearCount >= needCount)
 					{
 						highlight = true;
 					}
@@ -736,25 +731,24 @@ public class UIItemInfoPanel : MonoBehaviour
 						UIUtil.UpAndDownAlign(propertyRect, suitPropertyRect);
 					}
 					propertyRect = suitPropertyRect;
-					num += suitPropertyRect.height;
+					height += suitPropertyRect.height;
 					_tempObjs.Add(suitPropertyRect.gameObject);
 				}
-				for (int num11 = 0; num11 < itemDrop.suit.effectNeedCounts.Count; num11++)
+				for (int i = 0; i < itemDrop.suit.effectNeedCounts.Count; i++)
 				{
 					SuitPropertyRect suitPropertyRect2 = UnityEngine.Object.Instantiate(suitEffectRectPre);
 					suitPropertyRect2.transform.parent = base.transform;
 					suitPropertyRect2.transform.localScale = _v3One;
-					Vector3 localPosition6 = (suitPropertyRect2.transform.localPosition = new Vector3(offSetX, 0f, 0f));
-					localPosition6.z = 0f;
-					string arg = itemDrop.suit.GetEffectName(num11) + ":";
-					string arg2 = itemDrop.suit.GetEffectDes(num11);
-					int needCount2 = itemDrop.suit.effectNeedCounts[num11].needCount;
+					suitPropertyRect2.transform.localPosition = new Vector3(offSetX, 0f, 0f);
+					string effectName = itemDrop.suit.GetEffectName(i) + ":";
+					string effectValue = itemDrop.suit.GetEffectDes(i);
+					int needCount2 = itemDrop.suit.effectNeedCounts[i].needCount;
 					bool highlight2 = false;
-					if (num8 >= needCount2)
+					if (wearCount >= needCount2)
 					{
 						highlight2 = true;
 					}
-					suitPropertyRect2.SetProperty(arg, arg2, needCount2 + string.Empty, highlight2);
+					suitPropertyRect2.SetProperty(effectName, effectValue, needCount2 + string.Empty, highlight2);
 					if (propertyRect == null)
 					{
 						UIUtil.UpAndDownAlign(suitName, suitPropertyRect2);
@@ -764,7 +758,7 @@ public class UIItemInfoPanel : MonoBehaviour
 						UIUtil.UpAndDownAlign(propertyRect, suitPropertyRect2);
 					}
 					propertyRect = suitPropertyRect2;
-					num += suitPropertyRect2.height;
+					height += suitPropertyRect2.height;
 					_tempObjs.Add(suitPropertyRect2.gameObject);
 				}
 			}
@@ -785,25 +779,23 @@ public class UIItemInfoPanel : MonoBehaviour
 			PropertyRect propertyRect5 = null;
 			// A gem shows one row for each of these eight equipment types, giving the stat it
 			// grants when socketed there. Each row shows that type's icon.
-			List<ItemType> list2 = new List<ItemType>();
-			list2.Add(ItemType.Helmet);
-			list2.Add(ItemType.NeckLace);
-			list2.Add(ItemType.Clothes);
-			list2.Add(ItemType.Weapon);
-			list2.Add(ItemType.Shoes);
-			list2.Add(ItemType.Jewelry);
-			list2.Add(ItemType.Gloves);
-			list2.Add(ItemType.OffHand);
-			List<ItemType> list3 = list2;
-			for (int num12 = 0; num12 < list3.Count; num12++)
+			List<ItemType> gemSlotTypes = new List<ItemType>();
+			gemSlotTypes.Add(ItemType.Helmet);
+			gemSlotTypes.Add(ItemType.NeckLace);
+			gemSlotTypes.Add(ItemType.Clothes);
+			gemSlotTypes.Add(ItemType.Weapon);
+			gemSlotTypes.Add(ItemType.Shoes);
+			gemSlotTypes.Add(ItemType.Jewelry);
+			gemSlotTypes.Add(ItemType.Gloves);
+			gemSlotTypes.Add(ItemType.OffHand);
+			for (int i = 0; i < gemSlotTypes.Count; i++)
 			{
 				SlotPropertyRect slotPropertyRect2 = UnityEngine.Object.Instantiate(gemSlotPropertyRectPre);
 				slotPropertyRect2.transform.parent = base.transform;
 				slotPropertyRect2.transform.localScale = _v3One;
-				Vector3 localPosition7 = (slotPropertyRect2.transform.localPosition = new Vector3(offSetX, 0f, 0f));
-				localPosition7.z = 0f;
-				PropertyValuePair property6 = itemGem2.GetProperty(list3[num12]);
-				slotPropertyRect2.SetProperty(ItemInitUtil.GetShowName(property6.property), PropertyUtil.GetPropertyShowValue(property6.property, property6.value), ItemInitUtil.GetTypeIcon(list3[num12]), false);
+				slotPropertyRect2.transform.localPosition = new Vector3(offSetX, 0f, 0f);
+				PropertyValuePair property6 = itemGem2.GetProperty(gemSlotTypes[i]);
+				slotPropertyRect2.SetProperty(ItemInitUtil.GetShowName(property6.property), PropertyUtil.GetPropertyShowValue(property6.property, property6.value), ItemInitUtil.GetTypeIcon(gemSlotTypes[i]), false);
 				if (propertyRect5 == null)
 				{
 					UIUtil.UpAndDownAlign(line1, slotPropertyRect2);
@@ -813,7 +805,7 @@ public class UIItemInfoPanel : MonoBehaviour
 					UIUtil.UpAndDownAlign(propertyRect5, slotPropertyRect2);
 				}
 				propertyRect5 = slotPropertyRect2;
-				num += slotPropertyRect2.height;
+				height += slotPropertyRect2.height;
 				_tempObjs.Add(slotPropertyRect2.gameObject);
 			}
 		}
@@ -828,11 +820,10 @@ public class UIItemInfoPanel : MonoBehaviour
 			PropertyRect propertyRect6 = UnityEngine.Object.Instantiate(itemRandPropertyRectPre);
 			propertyRect6.transform.parent = base.transform;
 			propertyRect6.transform.localScale = _v3One;
-			Vector3 localPosition8 = (propertyRect6.transform.localPosition = new Vector3(offSetX, 0f, 0f));
-			localPosition8.z = 0f;
+			propertyRect6.transform.localPosition = new Vector3(offSetX, 0f, 0f);
 			propertyRect6.SetProperty(ItemInitUtil.GetShowName(itemPosy2.property), PropertyUtil.GetPropertyShowValue(itemPosy2.property, itemPosy2.value));
 			UIUtil.UpAndDownAlign(line1, propertyRect6);
-			num += propertyRect6.height;
+			height += propertyRect6.height;
 			_tempObjs.Add(propertyRect6.gameObject);
 		}
 		else
@@ -843,14 +834,14 @@ public class UIItemInfoPanel : MonoBehaviour
 			suitName.gameObject.SetActive(false);
 		}
 		_tempSize = _tipRt.sizeDelta;
-		float num13 = bottomPadding;
+		float padding = bottomPadding;
 		// The bottom padding for the buttons is dropped when the button root is hidden or none of
 		// the three buttons is active.
 		if (!leftBtt.gameObject.activeSelf && !centerBtt.gameObject.activeSelf && !rightBtt.gameObject.activeSelf || !bttRoot.activeSelf)
 		{
-			num13 = 0f;
+			padding = 0f;
 		}
-		_tempSize.y = num + num13;
+		_tempSize.y = height + padding;
 		_tipRt.sizeDelta = _tempSize;
 	}
 
