@@ -84,6 +84,7 @@ public class BlockEffectBehavior : AbstractChaEffectBehavior {
     /// blockInterval seconds, alternating to either side of that point.
     /// </summary>
     private IEnumerator DoActive(string targetId) {
+        int hurtPoint = damage;
         BaseCharactor target = (BaseCharactor)GameScriptManager.instance.GetScript(targetId);
         if (target != null) {
             // Half the target's body width, used as the sideways offset when tangentBlock is set.
@@ -125,6 +126,7 @@ public class BlockEffectBehavior : AbstractChaEffectBehavior {
                 // Each block is nudged along the perpendicular by a random amount up to
                 // blockStaggeredMaxDis, giving the staggered look.
                 blockPos = blockPos + normalOrthoDirection * Random.Range(0, blockStaggeredMaxDis);
+                damage = hurtPoint;
                 CreateBlock(blockPos);
             }
         }
