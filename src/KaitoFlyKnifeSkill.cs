@@ -104,6 +104,7 @@ public class KaitoFlyKnifeSkill : ACDChaSkill
         {
             var path = Object.Instantiate(knifePre) as KaitoFlyPath;
             path.transform.position = cha.bodyRoot.shootPoint.position;
+            path.camp = cha.camp;
             path.OnHitEvent = OnHit;
 
             float dAngle = toRight + i * perAngle + (-angle / 2);
