@@ -20,8 +20,6 @@ public class CrowAvatarCount : MonoBehaviour
     {
         if (GameVedioManager.instance.mode != GameVedioMode.rePlay && skill.cha != null && skill.cha.charactorName == heroName && skill.cha.camp == CampType.Alliance && GameManager.archive != null)
         {
-            // The counter rises twice per activation, so each activation adds 2.
-            GameManager.archive.cj.crowAvatarCount ++;
             GameManager.archive.cj.crowAvatarCount ++;
         }
     }
