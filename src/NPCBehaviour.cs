@@ -657,7 +657,6 @@ public class NPCBehaviour : MonoBehaviour {
         }
         if (status != NPCBehaviourStatus.Dead)
         {
-            _searchingPath = false;
             GridNode node = MapGridFactory.instance.GetNode(pos);
             if (status != NPCBehaviourStatus.Run)
             {
@@ -672,6 +671,7 @@ public class NPCBehaviour : MonoBehaviour {
                     return true;
                 }
             }
+            _searchingPath = false;
             if (byPath && MapGridFactory.instance != null)
             {
                 if (CanDirectMove(pos))
