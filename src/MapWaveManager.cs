@@ -864,10 +864,12 @@ public class MapWaveManager : MonoBehaviour
 
     void InstantiateAddCha(ChaAddWaveData chaData)
     {
-        // Assumes at least one out-of-scene birth point. Added enemies never use the fallback
-        // list.
-        BirthData bd = FMapBirthPosManager.instance.outSceneBirths[Random.Range(0,
-            FMapBirthPosManager.instance.outSceneBirths.Count)];
+        List<BirthData> birthList = FMapBirthPosManager.instance.outSceneBirths;
+        if (birthList.Count == 0)
+        {
+            birthList = FMapBirthPosManager.instance.births;
+        }
+        BirthData bd = birthList[Random.Range(0, birthList.Count)];
         Vector3 bPos = bd.birthPoint.transform.position + new Vector3(
             Random.Range(-bd.birthPoint.posSize.x / 2, bd.birthPoint.posSize.x / 2),
             Random.Range(-bd.birthPoint.posSize.y / 2, bd.birthPoint.posSize.y / 2)
